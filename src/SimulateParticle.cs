@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SimulateParticle : MonoBehaviour
+{
+    private ParticleSystem[] parts;
+    void Start()
+    {
+        parts = GetComponentsInChildren<ParticleSystem>();
+    }
+
+    void Update()
+    {
+        // Nearly frozen counts too, not only zero.
+        if (Time.timeScale <= 0.01f)
+        {
+            for (int i = 0; i < parts.Length; i++)
+            {
+                // Real elapsed time; false continues playback instead of restarting.
+                parts[i].Simulate(Time.unscaledDeltaTime, true, false);
+            }
+        }
+    }
+}
