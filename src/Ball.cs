@@ -697,7 +697,7 @@ public class Ball : MonoBehaviour
     /// Starts clearing; a chained ball is kept unless the level has been won, in which case its
     /// lock is lifted.
     /// </summary>
-    public void Clear(float time, bool haveEffect)
+    public void Clear(float time = 0f, bool haveEffect = true)
     {
         if (isLockByChain && !LevelControl.instance._haveWinner)
         {
@@ -766,6 +766,7 @@ public class Ball : MonoBehaviour
             SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_BREAK);
             if (puzzlePiece > 0)
             {
+                GameplayControl.instance.puzzlePieceQuantity += puzzlePiece;
                 Instantiate(puzzlePieceTargetEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
             }
 

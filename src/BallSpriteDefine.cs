@@ -114,7 +114,11 @@ public class BallSpriteDefine : MonoBehaviour
         b_i_firebomb,
         b_i_earth_quake,
         b_31,
-        b_31_2
+        b_31_2,
+        B_BLACK,
+        B_PINK,
+        B_GRAY,
+        B_LIGHT_BLUE
     }
 
     public BallSpriteType ConvertGroupDataToType(string groupName)

@@ -70,7 +70,7 @@ public class BottomControl : MonoBehaviour {
 	}
 
 	public void GotoMenu(){
-		if (GameManager.gameMode == GameMode.GM_MAP_MODE){
+		if (GameManager.gameMode == GameManager.GameModeType.STORY){
 			StartCoroutine(LoadSceneCoroutine("scn_selectLevel"));
 		} else {
 			StartCoroutine(LoadSceneCoroutine("scn_home"));

@@ -290,6 +290,7 @@ public class LevelControl : MonoBehaviour
         SetStar();
         if (GameManager.gameMode == GameManager.GameModeType.STORY) {
             levelData = GameManager.dataDic[GameManager.curretnLevel];
+            GameManager.gameplayCount++;
             // set mission
             GameplayControl.instance.CreateTable(levelData.levelDataJSON.bubbles);
 
@@ -526,7 +527,8 @@ public class LevelControl : MonoBehaviour
         GameplayControl.instance.charSekeletonAnimation.AnimationName = "gameover";
         
         yield return new WaitForSeconds(1);
-        StartCoroutine(ShowPopup(false));
+        winLoseNotification.gameObject.SetActive(true);
+        winLoseNotification.isWinner = false;
     }
     IEnumerator WinCoroutine()
     {
@@ -636,7 +638,8 @@ public class LevelControl : MonoBehaviour
         }
 
         yield return new WaitForSeconds(1);
-        StartCoroutine(ShowPopup(true));
+        winLoseNotification.gameObject.SetActive(true);
+        winLoseNotification.isWinner = true;
     }
     
     IEnumerator WarningEffect()

@@ -1,0 +1,12 @@
+// Stand-in for UnityEngine.RuntimePlatform.
+namespace UnityEngine
+{
+	public enum RuntimePlatform
+	{
+		WindowsEditor,
+		WindowsPlayer,
+		IPhonePlayer,
+		Android,
+		LinuxPlayer
+	}
+}

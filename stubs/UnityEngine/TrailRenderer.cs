@@ -1,0 +1,7 @@
+// Stand-in for UnityEngine.TrailRenderer.
+namespace UnityEngine
+{
+	public class TrailRenderer : Renderer
+	{
+	}
+}
