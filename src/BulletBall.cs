@@ -98,10 +98,13 @@ public class BulletBall : MonoBehaviour {
         } else if (col.gameObject.tag == "Ball") {
             
             // The ball can touch several board balls while it is stopping. This flag makes only
-            // the first contact start the snap coroutine.
+            // the first contact start the snap coroutine; a power ball with charges left flies on
+            // through the balls it hits.
             if (!isFirstCollisionWithBall){
-                isFirstCollisionWithBall = true;
-                rig2D.velocity = new Vector2(0, 0);
+                if (power == 0) {
+                    isFirstCollisionWithBall = true;
+                    rig2D.velocity = new Vector2(0, 0);
+                }
                 StartCoroutine(CollisionBall(col));
             }
         } else if (col.gameObject.tag == "Board") {

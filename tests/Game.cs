@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,10 +23,8 @@ static class Game
 		UnityEngine.Random.InitState(seed);
 		SceneManager.sceneBuilder = SceneBuilder.Build;
 		string status = Program.Run(first);
-		if (TutorialManager.instance != null) {
-			while (TutorialManager.instance.gameObject.activeSelf) {
-				status = Program.Run("tap 0 0");
-			}
+		while (TutorialManager.instance != null && TutorialManager.instance.gameObject.activeSelf) {
+			status = Program.Run("tap 0 0");
 		}
 		return status;
 	}
@@ -42,5 +41,26 @@ static class Game
 	public static Ball At(int x, int y)
 	{
 		return GameplayControl.instance.listAllBalls[y][x];
+	}
+
+	/// <summary>Puts a ball of the type in the slot, as a level's bubble would stand there.</summary>
+	public static Ball Put(int x, int y, BallSpriteDefine.BallSpriteType type)
+	{
+		Ball ball = At(x, y);
+		ball.type = type;
+		if (!Field.listEnabledBalls.Contains(ball)) {
+			Field.listEnabledBalls.Add(ball);
+		}
+		return ball;
+	}
+
+	/// <summary>Loads a shot of the given type, shoots it at the slot's place and lets the seconds pass.</summary>
+	public static void ShootAt(int x, int y, BallSpriteDefine.BallSpriteType type, float seconds = 3f)
+	{
+		Field.currentBulletBall.type = type;
+		Vector3 p = At(x, y).transform.position;
+		Do(string.Format(CultureInfo.InvariantCulture, "aim {0} {1}", p.x, p.y));
+		Input.SetMouseButton(false);
+		Engine.Run(seconds);
 	}
 }
