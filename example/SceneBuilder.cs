@@ -143,7 +143,6 @@ public static class SceneBuilder
 		bottom.settingBarPanel = Popup("settingBarPanel", canvas);
 		bottom.settingBar = Obj("settingBar", bottom.transform, 0, 1.5f, typeof(RectTransform), typeof(Animator));
 		bottom.settingBar.SetActive(false);
-		popups["settingBar"] = bottom.settingBar;
 		bottom.settingBarAni = bottom.settingBar.GetComponent<Animator>();
 		bottom.bSetting = Press("bSetting", bottom.transform, bottom.bSettingClick);
 		bottom.bSound = Press("bSound", bottom.settingBar.transform, bottom.ChangeSoundStatus, 0, 1);
