@@ -1615,11 +1615,16 @@ public class Ball : MonoBehaviour
                 }
                 break;
             case "2":
-                // Reverses the ball changes from poison (-3) and plus (+3).
-                LevelControl.instance.numBall += 3;
+                // Reverses the ball changes from poison (-3) and plus (+3) of a ball that was
+                // cleared.
+                if(type == BallSpriteDefine.BallSpriteType.b_0) {
+                    LevelControl.instance.numBall += 3;
+                }
                 break;
             case "3":
-                LevelControl.instance.numBall -= 3;
+                if(type == BallSpriteDefine.BallSpriteType.b_0) {
+                    LevelControl.instance.numBall -= 3;
+                }
                 break;
             default:
                 break;

@@ -18,6 +18,9 @@ public class PlayTests
 		Assert.Equal(T.b_1, Game.Field.currentBulletBall.type);
 		Assert.Equal(new[] { "tut_aim", "tut_babies" }, TutorialManager.instance.tutorialStepList);
 		Assert.All(Game.Level.ingamePowerUpList, slot => Assert.True(slot.gameObject.activeSelf));
+		Assert.Contains("there is no level 9", Game.Do("level 9"));
+		Assert.Contains("unknown command: jump", Game.Do("jump"));
+		Assert.Equal(15, Game.Level.numBall);
 	}
 
 	[Fact]
@@ -111,6 +114,7 @@ public class PlayTests
 	public void UndoPutsTheBoardQueueScoreAndShotsBack()
 	{
 		Game.Start("level 1");
+		Game.Put(9, 2, T.b_4).flag = "2";
 		T next = Game.Field.nextBulletBallscr.type;
 		Vector3 board = Game.Field.Board.transform.position;
 		Game.ShootAt(0, 2, T.b_3);

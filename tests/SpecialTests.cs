@@ -35,9 +35,18 @@ public class SpecialTests
 	}
 
 	[Fact]
-	public void ItemShotsBlastTheirNeighbours()
+	public void PowerUpSlotsTurnTheShotIntoTheirItemsWhichBlastTheirNeighbours()
 	{
 		Game.Start("level 1");
+		Game.Do("slot 1");
+		Assert.Equal(T.b_i_bomb, Game.Field.currentBulletBall.type);
+		Assert.Equal("0", Game.Level.ingamePowerUpList[0].tQuantity.text);
+		Game.Do("slot 2");
+		Assert.Equal(T.b_i_rainbow, Game.Field.currentBulletBall.type);
+		Game.Do("slot 1");
+		Assert.Equal(T.b_i_rainbow, Game.Field.currentBulletBall.type);
+		GameManager.LoadSavedData();
+		Assert.Equal(0, GameManager.dataSave.itemInInventoryList.Find(x => x.type == ItemsDefine.ItemType.I_BOMB).quantity);
 		Game.ShootAt(2, 2, T.b_i_bomb);
 		Assert.Equal(T.b_0, Game.At(2, 2).type);
 		Assert.Equal(T.b_0, Game.At(1, 1).type);
@@ -87,6 +96,7 @@ public class SpecialTests
 		Game.ShootAt(7, 3, T.b_4);
 		Assert.Equal(LevelControl.LoseType.LT_DOOM, Game.Level.lostType);
 		Assert.True(Game.Level.outOffBall.activeSelf);
+		Assert.Equal("LT_DOOM", Game.Level.outOffBall.GetComponent<OutOfBallControl>().loseIcon.sprite.name);
 	}
 
 	[Fact]
