@@ -166,7 +166,7 @@ public class GameplayControl : MonoBehaviour {
 	/// go fires along it, while no shot flies and the current ball is loaded.
 	/// </summary>
 	void Aim() {
-		if (endGame || !canShot || Time.timeScale == 0 || Camera.main == null) {
+		if (endGame || !canShot || Time.timeScale == 0 || LevelControl.instance._haveWinner || Camera.main == null) {
 			isAiming = false;
 			ShowDots(new List<Vector3>());
 			return;

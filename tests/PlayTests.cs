@@ -115,10 +115,13 @@ public class PlayTests
 	{
 		Game.Start("level 1");
 		Game.Put(9, 2, T.b_4).flag = "2";
+		// The board keeps its lowest row in reach: here, as if the cannon stood higher.
+		Game.Field.lowestRowY = 4f;
 		T next = Game.Field.nextBulletBallscr.type;
 		Vector3 board = Game.Field.Board.transform.position;
 		Game.ShootAt(0, 2, T.b_3);
 		Assert.Equal(T.b_3, Game.At(0, 2).type);
+		Assert.Equal(4f + 0.45f * 2, Game.Field.Board.transform.position.y, 3);
 		Game.Do("press bUndo");
 		Assert.Equal(T.b_0, Game.At(0, 2).type);
 		Assert.DoesNotContain(Game.At(0, 2), Game.Field.listEnabledBalls);

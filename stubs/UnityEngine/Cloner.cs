@@ -70,9 +70,6 @@ namespace UnityEngine
 					if (!engine && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) {
 						continue;
 					}
-					if (f.IsNotSerialized) {
-						continue;
-					}
 					f.SetValue(target, CopyValue(f.GetValue(source), map));
 				}
 			}
