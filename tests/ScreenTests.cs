@@ -77,8 +77,10 @@ public class ScreenTests
 		// The offer's countdown holds while the gem shop is open.
 		Game.Do("wait 20");
 		Assert.True(Game.Level.outOffBall.activeSelf);
-		Game.Do("key Escape");
-		Game.Do("wait 16");
+		Game.Do("press bCloseGemShop");
+		Game.Do("wait 10");
+		Assert.True(Game.Level.outOffBall.activeSelf);
+		Game.Do("wait 6");
 		Assert.False(Game.Level.outOffBall.activeSelf);
 	}
 
@@ -86,7 +88,6 @@ public class ScreenTests
 	public void GemPurchasesAreUnpaidUnlessTheStorePays()
 	{
 		Game.Start("level 1");
-		Game.Level.shopCoin.SetActive(false);
 		Popup("gemShop").SetActive(true);
 		Game.Do("press bBuy_gem_50");
 		Assert.Equal(10, GameManager.dataSave.gem);
