@@ -168,7 +168,8 @@ public static class Program
 		}
 		EventSystem.current.SetSelectedGameObject(go);
 		button.onClick.Invoke();
-		Engine.Run(0.5f);
+		// Long enough for a fade to end and the next scene to start.
+		Engine.Run(0.6f);
 		return null;
 	}
 
