@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource: plays clips on no device; it keeps what it plays.
+// Stand-in for UnityEngine.AudioSource: there is no sound device here, so nothing is heard.
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -6,24 +6,17 @@ namespace UnityEngine
 		public AudioClip clip;
 		public bool loop;
 		public bool mute;
-		public float volume = 1f;
-		public bool isPlaying { get; private set; }
-		public AudioClip lastPlayed { get; private set; }
 
 		public void Play()
 		{
-			isPlaying = true;
-			lastPlayed = clip;
 		}
 
 		public void Stop()
 		{
-			isPlaying = false;
 		}
 
 		public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f)
 		{
-			lastPlayed = oneShot;
 		}
 	}
 }

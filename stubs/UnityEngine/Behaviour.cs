@@ -17,7 +17,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return enabledInternal && gameObject.activeInHierarchy; } }
 	}
 }

@@ -79,10 +79,5 @@ namespace UnityEngine
 			}
 			Engine.ScheduleDestroy(obj, Time.time + t);
 		}
-
-		public static void DestroyImmediate(Object obj)
-		{
-			Engine.DestroyNow(obj);
-		}
 	}
 }

@@ -4,6 +4,5 @@ namespace UnityEngine
 	public class RectTransform : Transform
 	{
 		public Vector2 anchoredPosition;
-		public Vector2 sizeDelta;
 	}
 }

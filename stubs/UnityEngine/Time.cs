@@ -8,7 +8,6 @@ namespace UnityEngine
 		public static float unscaledDeltaTime { get; internal set; }
 		public static float time { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedDeltaTime = 0.02f;
 		public static int frameCount { get; internal set; }
 	}

@@ -62,11 +62,6 @@ namespace UnityEngine
 			set { localRotation = Quaternion.Euler(value); }
 		}
 
-		public Vector3 eulerAngles {
-			get { return rotation.eulerAngles; }
-			set { rotation = Quaternion.Euler(value); }
-		}
-
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			return position + rotation * Vector3.Scale(lossyScale, point);
@@ -84,23 +79,6 @@ namespace UnityEngine
 			Quaternion q = Quaternion.AngleAxis(angle, axis);
 			position = point + q * (position - point);
 			rotation = q * rotation;
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
-		}
-
-		public Transform Find(string childName)
-		{
-			foreach (Transform child in children) {
-				if (child.name == childName) {
-					return child;
-				}
-			}
-			return null;
 		}
 	}
 }
