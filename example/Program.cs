@@ -102,7 +102,7 @@ public static class Program
 				Input.SetKey(key, true);
 				Engine.Step();
 				Input.SetKey(key, false);
-				Engine.Run(0.5f);
+				Engine.Run(0.6f);
 				return null;
 			case "wait":
 				Engine.Run(Number(w[1]));

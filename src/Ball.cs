@@ -221,6 +221,9 @@ public class Ball : MonoBehaviour
                         // out.
                         for (int i = 0; i < 11 ; i++) {
                             Ball _ball2 = GameplayControl.instance.listAllBalls[y + 1][i];
+                            if (_ball2 == null) {
+                                continue;
+                            }
 
                             // 0.6 covers the two touching balls in the next row of the hex layout.
                             if (Vector3.Distance(transform.position, _ball2.transform.position) <= 0.6f && (_ball2.type >= BallSpriteDefine.BallSpriteType.b_1 && _ball2.type <= BallSpriteDefine.BallSpriteType.b_8)) {
@@ -1293,6 +1296,9 @@ public class Ball : MonoBehaviour
                 for (int i = 0; i < 11; i++) {
 
                     Ball _ball = GameplayControl.instance.listAllBalls[y][i];
+                    if (_ball == null) {
+                        continue;
+                    }
                     if (!chainList.Contains(_ball)) {
                         chainList.Add(_ball);
                     }
@@ -1312,7 +1318,7 @@ public class Ball : MonoBehaviour
                 for (int i = 0; i < 11; i++) {
                     for (int j = y; j >= 0; j--) {
                         Ball _ball = GameplayControl.instance.listAllBalls[j][i];
-                        if (_ball.type != BallSpriteDefine.BallSpriteType.b_21 && _ball.type != BallSpriteDefine.BallSpriteType.b_22 && _ball.type != BallSpriteDefine.BallSpriteType.b_23) {
+                        if (_ball != null && _ball.type != BallSpriteDefine.BallSpriteType.b_21 && _ball.type != BallSpriteDefine.BallSpriteType.b_22 && _ball.type != BallSpriteDefine.BallSpriteType.b_23) {
                             _ball.isLockByChain = true;
                         }
                     }
@@ -1353,8 +1359,7 @@ public class Ball : MonoBehaviour
 
 
                 xIndex = x;
-                // The downward walk assumes at most 40 rows.
-                for (int i = y + 1; i < 40; i++) {
+                for (int i = y + 1; i < GameplayControl.instance.listAllBalls.Count; i++) {
                     if (i % 2 == 0) {
                         xIndex += 1;
                         if (xIndex >= 11) {
@@ -1362,6 +1367,9 @@ public class Ball : MonoBehaviour
                         }
                     }
                     Ball _ball = GameplayControl.instance.listAllBalls[i][xIndex];
+                    if (_ball == null) {
+                        continue;
+                    }
                     if (!chainList.Contains(_ball)) {
                         chainList.Add(_ball);
                     }
@@ -1384,7 +1392,7 @@ public class Ball : MonoBehaviour
                 foreach (Ball _ball in chainList) {
                     for (int j = _ball.x; j < 11; j++) {
                         Ball _b = GameplayControl.instance.listAllBalls[_ball.y][j];
-                        if (_b.type != BallSpriteDefine.BallSpriteType.b_21 && _b.type != BallSpriteDefine.BallSpriteType.b_22 && _b.type != BallSpriteDefine.BallSpriteType.b_23) {
+                        if (_b != null && _b.type != BallSpriteDefine.BallSpriteType.b_21 && _b.type != BallSpriteDefine.BallSpriteType.b_22 && _b.type != BallSpriteDefine.BallSpriteType.b_23) {
                             _b.isLockByChain = true;
                         }
                     }
@@ -1404,6 +1412,9 @@ public class Ball : MonoBehaviour
                         break;
                     }
                     Ball _ball = GameplayControl.instance.listAllBalls[i][xIndex];
+                    if (_ball == null) {
+                        continue;
+                    }
                     if (!chainList.Contains(_ball)) {
                         chainList.Add(_ball);
                     }
@@ -1423,7 +1434,7 @@ public class Ball : MonoBehaviour
                 }    
 
                 xIndex = x; 
-                for (int i = y + 1; i < 40; i++) {
+                for (int i = y + 1; i < GameplayControl.instance.listAllBalls.Count; i++) {
                     if (i % 2 == 1) {
                         xIndex -= 1;
                         if (xIndex < 0) {
@@ -1639,6 +1650,10 @@ public class Ball : MonoBehaviour
         puzzlePiece = undo.puzzlePieceQuantity;
         if(puzzlePiece > 0) {
             puzzlePieceSpr.SetActive(true);
+        }
+        if (spdr != null) {
+            Destroy(spdr);
+            spdr = null;
         }
         haveSpdr = undo.haveSpdr;
         if (haveSpdr) {

@@ -722,6 +722,9 @@ public class BulletBall : MonoBehaviour {
                         return true;
                     }
                     break;
+                case BallSpriteDefine.BallSpriteType.b_d:
+                    satellite.ActiveSpecialEffect();
+                    break;
                 // Ice breaks, and the placed ball is consumed with it.
                 case BallSpriteDefine.BallSpriteType.b_d1://Ice
                     SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_ICE_BREAK);

@@ -10,7 +10,7 @@ public class IngamePowerUp : MonoBehaviour {
 	public Image icon;
 	public Text tQuantity;
 
-	ItemModule _item;
+	ItemModule _item = new ItemModule();
 	ItemModule inventory;
 
 	public ItemModule item {

@@ -75,6 +75,41 @@ public class BoardRuleTests
 	}
 
 	[Fact]
+	public void ChainsOffTheTopRowLockPastTheShortRowsEnd()
+	{
+		Game.Start("level 1");
+		Game.Put(3, 1, T.b_21);
+		Game.Put(8, 2, T.b_22);
+		Game.Do("wait 0.5");
+		Assert.True(Game.At(0, 1).isLockByChain);
+		Assert.True(Game.At(10, 2).isLockByChain);
+		Game.ShootAt(3, 2, T.b_4);
+		Assert.Equal(T.b_0, Game.At(3, 1).type);
+		Assert.False(Game.At(0, 1).isLockByChain);
+	}
+
+	[Fact]
+	public void MudRunningOutOverAShortRowLetsTheSpiderMove()
+	{
+		Game.Start("level 3");
+		Game.Put(9, 2, T.b_12).mudValue = 1;
+		Game.ShootAt(4, 3, T.b_5);
+		Assert.True(Game.At(1, 1).haveSpdr);
+	}
+
+	[Fact]
+	public void UndoTakesTheSpiderBackFromTheBallItReached()
+	{
+		Game.Start("level 3");
+		Game.Do("shoot 2 4");
+		Game.Do("press bUndo");
+		Assert.Null(Game.At(1, 1).spdr);
+		Game.Do("shoot 2 4");
+		Assert.True(Game.At(1, 1).haveSpdr);
+		Assert.False(Game.Level.outOffBall.activeSelf);
+	}
+
+	[Fact]
 	public void HangingBallsDropAndHeldOnesStay()
 	{
 		// Each colour-4 ball hangs from one of the two colour-2 groups; the shot clears the right one.

@@ -111,6 +111,24 @@ public class SpecialTests
 	}
 
 	[Fact]
+	public void AGiftWhoseItemHasNoSlotIsJustCleared()
+	{
+		Game.Start("level 1");
+		int[] shipped = GameManager.dataDic[1].inGamePowerUps;
+		GameManager.dataDic[1].inGamePowerUps = new[] { 2 };
+		try {
+			Game.Start("level 1");
+			Game.Put(2, 2, T.b_20).itemId = 1;
+			Game.ShootAt(2, 3, T.b_3);
+			Assert.Equal(T.b_0, Game.At(2, 2).type);
+			Game.ShootAt(8, 3, T.b_4);
+			Assert.Equal(13, Game.Level.numBall);
+		} finally {
+			GameManager.dataDic[1].inGamePowerUps = shipped;
+		}
+	}
+
+	[Fact]
 	public void AFireworkClearsTheThreeNearestPlainBalls()
 	{
 		Game.Start("level 1");
@@ -148,6 +166,17 @@ public class SpecialTests
 		Game.ShootAt(8, 3, T.b_4);
 		Assert.Equal(T.b_0, Game.At(8, 2).type);
 		Assert.Equal(T.b_0, Game.At(8, 3).type);
+	}
+
+	[Fact]
+	public void IceCracksOnTheFirstShotBesideItAndBreaksOnTheNext()
+	{
+		Game.Start("level 1");
+		Ball ice = Game.Put(8, 2, T.b_d);
+		Game.ShootAt(8, 3, T.b_4);
+		Assert.Equal(T.b_d1, ice.type);
+		Game.ShootAt(7, 3, T.b_3);
+		Assert.Equal(T.b_0, ice.type);
 	}
 
 	[Fact]
