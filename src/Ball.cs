@@ -197,7 +197,7 @@ public class Ball : MonoBehaviour
                     // && binds tighter than ||: the branch runs when the ball below is a plain
                     // colour with no flag, or when it carries flag "1" and no baby barrier is
                     // active.
-                    if((_ball.type >= BallSpriteDefine.BallSpriteType.b_1 && _ball.type <= BallSpriteDefine.BallSpriteType.b_8) && _ball.flag == string.Empty || _ball.flag == "1"&& !GameplayControl.instance.isUsingBabyBarrier) {
+                    if(_ball != null && ((_ball.type >= BallSpriteDefine.BallSpriteType.b_1 && _ball.type <= BallSpriteDefine.BallSpriteType.b_8) && _ball.flag == string.Empty || _ball.flag == "1"&& !GameplayControl.instance.isUsingBabyBarrier)) {
                         // With the barrier active a flag "1" ball is never turned into mud.
                         if (_ball.flag == "1" && GameplayControl.instance.isUsingBabyBarrier) {
                             Debug.Log("Bo qua tai day");

@@ -92,7 +92,7 @@ public class BoardRuleTests
 	public void MudRunningOutOverAShortRowLetsTheSpiderMove()
 	{
 		Game.Start("level 3");
-		Game.Put(9, 2, T.b_12).mudValue = 1;
+		Game.Put(10, 2, T.b_12).mudValue = 1;
 		Game.ShootAt(4, 3, T.b_5);
 		Assert.True(Game.At(1, 1).haveSpdr);
 	}
