@@ -476,10 +476,9 @@ public class Ball : MonoBehaviour
             render.enabled = true;
             c_collider.enabled = true;
             isEmpty = false;
-            if(_type == BallSpriteDefine.BallSpriteType.b_i)
+            if(_type == BallSpriteDefine.BallSpriteType.b_i && dragon == null)
             {
-                // The dragon sits 0.225 units above the ball centre; a new one is spawned each
-                // time Init runs for b_i.
+                // The dragon sits 0.225 units above the ball centre; a ball that has one keeps it.
                 Vector3 _pos = new Vector3(transform.position.x, transform.position.y + 0.225f, 0);
                 dragon = Instantiate(dragonPrefap, _pos, Quaternion.Euler(0, 0, 0));
                 dragon.transform.parent = transform;
@@ -492,10 +491,11 @@ public class Ball : MonoBehaviour
                 StartCoroutine(Rotate());
             }
 
+            // The pulse of an earlier type stops; types b_12 to b_16 pulse every 3 seconds after a
+            // 1 second delay and cycle their sprites.
+            CancelInvoke("BirdEffect");
             if(type >= BallSpriteDefine.BallSpriteType.b_12 && type <= BallSpriteDefine.BallSpriteType.b_16)
             {
-                // Types b_12 to b_16 pulse every 3 seconds after a 1 second delay and cycle their
-                // sprites.
                 InvokeRepeating("BirdEffect", 1, 3);
                 StartCoroutine(BirdAnimation());
             }
@@ -788,6 +788,7 @@ public class Ball : MonoBehaviour
                     _effect = Instantiate(plusPoisonEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
                     _effect.GetComponent<PlusPoisonEffect>().text = "-3";
                     LevelControl.instance.numBall -= 3;
+                    undo.flagCounted = true;
                     GameplayControl.instance.StartCheckWinLose();
                 }
                 flag = string.Empty;
@@ -795,6 +796,7 @@ public class Ball : MonoBehaviour
             if (flag == "3")
             {
                 LevelControl.instance.numBall += 3;
+                undo.flagCounted = true;
                 GameObject _effect = Instantiate(plusPoisonEffectPrefap, GameplayControl.instance.changeBallButton.transform.position, Quaternion.Euler(0, 0, 0));
                 _effect.GetComponent<PlusPoisonEffect>().text = "+3";
                 _effect = Instantiate(plusPoisonEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
@@ -1595,6 +1597,7 @@ public class Ball : MonoBehaviour
         undo.isLight = isLight;
         undo.isSwitch = isSwitch;
         undo.hasSnow = hasSnow;
+        undo.flagCounted = false;
         if (isLockByChain) {
             undo.isLockByChain = true;
         }else {
@@ -1626,14 +1629,14 @@ public class Ball : MonoBehaviour
                 }
                 break;
             case "2":
-                // Reverses the ball changes from poison (-3) and plus (+3) of a ball that was
-                // cleared.
-                if(type == BallSpriteDefine.BallSpriteType.b_0) {
+                // Reverses the ball changes from poison (-3) and plus (+3) of a ball whose clear
+                // made them.
+                if(undo.flagCounted) {
                     LevelControl.instance.numBall += 3;
                 }
                 break;
             case "3":
-                if(type == BallSpriteDefine.BallSpriteType.b_0) {
+                if(undo.flagCounted) {
                     LevelControl.instance.numBall -= 3;
                 }
                 break;
@@ -1660,9 +1663,10 @@ public class Ball : MonoBehaviour
             CreateSpdr();
         }
 
+        // The counter is zeroed without the setter, which would spread the mud again.
         if(type == BallSpriteDefine.BallSpriteType.b_12) {
             if(undo.mud == 0) {
-                mudValue = 0;
+                _mudValue = 0;
             }
         }
 
@@ -1671,9 +1675,16 @@ public class Ball : MonoBehaviour
         if(type == BallSpriteDefine.BallSpriteType.b_0 && undo.type != BallSpriteDefine.BallSpriteType.b_0) {
             GameplayControl.instance.listEnabledBalls.Add(this);
         }
-        // Type goes last; its Init then rebuilds visuals over the restored state.
+        // Type goes last; its Init then rebuilds visuals over the restored state, and sets a mud
+        // ball's counter to 6, so the snapshot's counter is put back after it.
         type = undo.type;
         crackState = undo.crackState;
+        if(type == BallSpriteDefine.BallSpriteType.b_12 && undo.mud > 0) {
+            mudValue = undo.mud;
+        } else if(type == BallSpriteDefine.BallSpriteType.b_12) {
+            _mudValue = 0;
+            flagSprite.SetActive(false);
+        }
         
     }
 

@@ -38,6 +38,7 @@ public class BulletBall : MonoBehaviour {
         }
     }
     SpriteRenderer render;
+    GameObject typeEffect;
     // Use this for initialization
     void Awake() {
         render = GetComponent<SpriteRenderer>();
@@ -52,20 +53,23 @@ public class BulletBall : MonoBehaviour {
     }
     /// <summary>
     /// Runs whenever type is set, and from OnValidate. A power ball gets 10 charges, and power and
-    /// firebomb balls get an effect attached as a child.
+    /// firebomb balls get an effect attached as a child, in place of the one an earlier type had.
     /// </summary>
     void Init() {
         if (render == null) {
             render = GetComponent<SpriteRenderer>();
         }
+        if (typeEffect != null) {
+            Destroy(typeEffect);
+        }
         if (type == BallSpriteDefine.BallSpriteType.b_power) {
             power = 10;
-            GameObject powerBallEffectInstance = Instantiate(powerBallEffect, transform.position, Quaternion.Euler(0, 0, 0));
-            powerBallEffectInstance.transform.parent = transform;
+            typeEffect = Instantiate(powerBallEffect, transform.position, Quaternion.Euler(0, 0, 0));
+            typeEffect.transform.parent = transform;
         }
         if(type == BallSpriteDefine.BallSpriteType.b_i_firebomb) {
-            GameObject firebombEffect = Instantiate(firebombEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
-            firebombEffect.transform.parent = transform;
+            typeEffect = Instantiate(firebombEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+            typeEffect.transform.parent = transform;
         }
         render.sprite = BallSpriteDefine.ballSpriteDic[type];
     }
@@ -167,9 +171,8 @@ public class BulletBall : MonoBehaviour {
                 }
 
             }
-            // nearlestEmptyBall is used here without a null check. It is null when row 0 had no
-            // empty slot.
-            if (LevelControl.instance._haveWinner) {
+            // nearlestEmptyBall is null when row 0 had no empty slot.
+            if (LevelControl.instance._haveWinner && nearlestEmptyBall != null) {
                 nearlestEmptyBall.Drop(0.1f);
             }
             Debug.Log("Destro if hit on board");
@@ -238,11 +241,12 @@ public class BulletBall : MonoBehaviour {
             }
         }
         #endregion make new row of Board
-        // Hitting a b_a ball empties that slot and ends the shot without placing the bullet. The
-        // bullet object is not destroyed on this path.
+        // Hitting a b_a ball empties that slot and ends the shot without placing the bullet.
         if (collisionBallScr.type == BallSpriteDefine.BallSpriteType.b_a) {// endless
             collisionBallScr.type = BallSpriteDefine.BallSpriteType.b_0;
             GameplayControl.instance.listEnabledBalls.Remove(collisionBallScr);
+            Destroy(gameObject);
+            GameplayControl.instance.clearAllMatchedTimer = 0.1f;
             yield break;
         }
         // A power ball passes through balls, using one charge per ball hit. It starts with 10

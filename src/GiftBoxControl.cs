@@ -18,15 +18,23 @@ public class GiftBoxControl : MonoBehaviour {
 
 	public Text tTapToOpen;
 
+	Vector2 itemGroupPosition;
+
+	void Awake(){
+		itemGroupPosition = itemGroup.anchoredPosition;
+	}
+
 	void OnEnable(){
 		tTapToOpen.text = LanguageManager.GetText("tap_to_open");
+		itemGroup.anchoredPosition = itemGroupPosition;
 		int index = GameManager.dataSave.nextGiftBoxOpen;
 
 		PuzzlePiecePrizeItem giftBox = GameManager.puzzlePiecePrizeList[index];
-		// Has three reward slots; empty ones are hidden and the group moves 100 to the right to
-		// stay centred.
+		// Has three reward slots; empty ones are hidden and the group moves 100 to the right of
+		// where it stands with three to stay centred.
 		for (int i = 0; i < 3; i++){
 			if (i < giftBox.itemInBoxList.Count){
+				rewardItemList[i].transform.parent.gameObject.SetActive(true);
 				rewardItemList[i].sprite = ItemsDefine.itemsSpriteDic[giftBox.itemInBoxList[i].type];
 				rewardItemTextList[i].text = "x" + giftBox.itemInBoxList[i].quantity;
 
@@ -39,8 +47,13 @@ public class GiftBoxControl : MonoBehaviour {
 					GameManager.infiniteEnergyEndTime = System.DateTime.Now.AddHours(2);
 					GameManager.dataSave.energy = 5;
 				} else {
-					// Find returns null when the item is not in the inventory.
-					GameManager.dataSave.itemInInventoryList.Find(x => x.type == giftBox.itemInBoxList[i].type).quantity += giftBox.itemInBoxList[i].quantity;
+					// An item that is not in the inventory yet is added to it.
+					ItemModule inventory = GameManager.dataSave.itemInInventoryList.Find(x => x.type == giftBox.itemInBoxList[i].type);
+					if (inventory == null){
+						inventory = new ItemModule { type = giftBox.itemInBoxList[i].type };
+						GameManager.dataSave.itemInInventoryList.Add(inventory);
+					}
+					inventory.quantity += giftBox.itemInBoxList[i].quantity;
 				}
 			} else {
 				rewardItemList[i].transform.parent.gameObject.SetActive(false);

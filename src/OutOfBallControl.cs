@@ -44,6 +44,7 @@ public class OutOfBallControl : MonoBehaviour {
 	}
 
 	void OnEnable () {
+		loseIcon.gameObject.SetActive(true);
 		foreach (LoseIconStruct pair in listLoseIcon){
 			if (pair.loseType == LevelControl.instance.lostType){
 				loseIcon.sprite = pair.sprite;
@@ -64,7 +65,6 @@ public class OutOfBallControl : MonoBehaviour {
 			break;
 		
 		case LevelControl.LoseType.LT_NO_MORE_BUBBLE:
-			// The icon stays hidden after this; nothing in this file turns it back on.
 			loseIcon.gameObject.SetActive(false);
 			break;
 		}

@@ -15,8 +15,9 @@ public class SimulateParticle : MonoBehaviour
         {
             for (int i = 0; i < parts.Length; i++)
             {
-                // Real elapsed time; false continues playback instead of restarting.
-                parts[i].Simulate(Time.unscaledDeltaTime, true, false);
+                // Real elapsed time; each system in the list is simulated alone, without its
+                // children, which the list holds too; false continues playback instead of restarting.
+                parts[i].Simulate(Time.unscaledDeltaTime, false, false);
             }
         }
     }

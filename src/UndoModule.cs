@@ -17,4 +17,8 @@ public class UndoModule
 
     public bool hasSnow;
     public int crackState;
+    /// <summary>
+    /// Set when this shot's clear of the ball took or gave the shots of its poison or plus flag.
+    /// </summary>
+    public bool flagCounted;
 }

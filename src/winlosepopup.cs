@@ -282,7 +282,7 @@ public class WinLosePopup : MonoBehaviour {
 			SUGame.Get<SUAdmob> ().ShowIads ();
 		}
 		Time.timeScale = 1f;
-		SceneManager.LoadScene ("scn_selectLevel");
+		SceneManager.LoadScene ("scn_play");
 	}
 	private IEnumerator RotateLight() {
 		float t = 0;

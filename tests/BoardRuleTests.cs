@@ -56,6 +56,15 @@ public class BoardRuleTests
 		Game.ShootAt(5, 3, T.b_4);
 		Assert.Equal(T.b_0, Game.At(5, 1).type);
 		Assert.Equal(6 - 1 + 3, Game.Level.numBall);
+
+		// Undo gives back only what the poison took: nothing under anti-toxin.
+		Game.Start("level 3");
+		Game.Do("slot 2");
+		Game.Put(3, 2, T.b_1);
+		Game.ShootAt(3, 3, T.b_1);
+		Assert.Equal(10 - 1, Game.Level.numBall);
+		Game.Do("press bUndo");
+		Assert.Equal(10, Game.Level.numBall);
 	}
 
 	[Fact]
@@ -106,6 +115,27 @@ public class BoardRuleTests
 		Assert.Null(Game.At(1, 1).spdr);
 		Game.Do("shoot 2 4");
 		Assert.True(Game.At(1, 1).haveSpdr);
+		Assert.False(Game.Level.outOffBall.activeSelf);
+	}
+
+	[Fact]
+	public void UndoPutsTheMudBackAsItWas()
+	{
+		// Level 1's (5, 0) stands over (5, 1), which stands over the baby at (5, 2).
+		Game.Start("level 1");
+		Game.Put(5, 0, T.b_12).mudValue = 1;
+		Game.ShootAt(0, 2, T.b_3);
+		Assert.Equal(T.b_12, Game.At(5, 1).type);
+		Game.Do("press bUndo");
+		Assert.Equal(1, Game.At(5, 0).mudValue);
+		Assert.Equal(T.b_1, Game.At(5, 1).type);
+		Assert.False(Game.Level.outOffBall.activeSelf);
+		// Mud that has run out stays out, and spreads no further.
+		Game.ShootAt(0, 2, T.b_3);
+		Game.ShootAt(10, 2, T.b_4);
+		Game.Do("press bUndo");
+		Assert.Equal(0, Game.At(5, 0).mudValue);
+		Assert.Equal(T.b_1, Game.At(4, 1).type);
 		Assert.False(Game.Level.outOffBall.activeSelf);
 	}
 

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using T = BallSpriteDefine.BallSpriteType;
 
@@ -108,6 +109,9 @@ public class PlayTests
 		Assert.True(Game.Level.winLosePopup.gameObject.activeSelf);
 		Assert.Equal("Failed", Game.Level.winLosePopup.tTittle.text);
 		Assert.Equal(300 + 5, GameManager.dataSave.coin);
+		Game.Do("press bResultReplay");
+		Assert.Equal("scn_play", SceneManager.GetActiveScene().name);
+		Assert.Equal(15, Game.Level.numBall);
 	}
 
 	[Fact]

@@ -138,6 +138,17 @@ public class ScreenTests
 		Game.Do("tap 0 0");
 		Assert.False(Popup("giftBox").activeSelf);
 
+		// The next box shows both its rewards, centred, and gives an item that the save had none of.
+		GiftBoxControl gift = Popup("giftBox").GetComponent<GiftBoxControl>();
+		GameManager.dataSave.itemInInventoryList.RemoveAll(x => x.type == ItemsDefine.ItemType.I_RAINBOW);
+		Popup("giftBox").SetActive(true);
+		Assert.True(gift.rewardItemList[1].transform.parent.gameObject.activeSelf);
+		Assert.False(gift.rewardItemList[2].transform.parent.gameObject.activeSelf);
+		Assert.Equal(100, gift.itemGroup.anchoredPosition.x);
+		Assert.Equal(1, GameManager.dataSave.itemInInventoryList.Find(x => x.type == ItemsDefine.ItemType.I_RAINBOW).quantity);
+		Assert.Equal(2, GameManager.dataSave.nextGiftBoxOpen);
+		Popup("giftBox").SetActive(false);
+
 		GameManager.dataSave.nextGiftBoxOpen = 4;
 		int barriers = GameManager.dataSave.itemInInventoryList.Find(x => x.type == ItemsDefine.ItemType.I_BABY_BARRIER).quantity;
 		Popup("giftBox").SetActive(true);

@@ -180,6 +180,18 @@ public class SpecialTests
 	}
 
 	[Fact]
+	public void AnEndlessBallTakesTheShotAndEmptiesItsSlot()
+	{
+		Game.Start("level 1");
+		Game.Put(2, 2, T.b_a);
+		Game.ShootAt(2, 3, T.b_3);
+		Assert.Equal(T.b_0, Game.At(2, 2).type);
+		Assert.Single(GameObject.FindGameObjectsWithTag("Bullet"));
+		Game.ShootAt(0, 2, T.b_3);
+		Assert.Equal(13, Game.Level.numBall);
+	}
+
+	[Fact]
 	public void AFanTakesTheShot()
 	{
 		Game.Start("level 1");
