@@ -231,7 +231,7 @@ public class Ball : MonoBehaviour
                                     Debug.Log("Bo qua tai day");
                                     break;
                                 }else if (_ball2.flag == "1" && !GameplayControl.instance.isUsingBabyBarrier) {
-                                    Debug.Log("Thua taes = ue.GetBytes(strToEncrypt);\n \n\t// encrypt bytes\n\tSystem.Security.Cryptography.MD5CryptoServiceProvider md5 = new System.Security.Cryptography.MD5CryptoServiceProvider();\n\tbyte[] hashBytes = md5.ComputeHash(bytes);\n \n\t// Convert the encrypted bytes back to a string (base 16)\n\tstring hashString = \"\";\n \n\tfor (int i = 0; i < hashBytes.Length; i++)\n\t{\n\t\thashString += System.Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');\n\t}\n \n\treturn hashString.PadLeft(32, '0');\n}\0i day");
+                                    Debug.Log("Thua tai day");
                                     LevelControl.instance.lostType = LevelControl.LoseType.LT_MUD;
                                     LevelControl.instance.Lose();
                                     break;
