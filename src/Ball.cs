@@ -552,11 +552,11 @@ public class Ball : MonoBehaviour
         // Random.Range with ints excludes the upper bound, so rnd is 1..99 and values 1..4 give a
         // puzzle piece: 4 in 99.
         int rnd = Random.Range(1, 100);
-        bool isClear = rnd < 5 ? true : false;
-        if (isClear && type != BallSpriteDefine.BallSpriteType.b_0){
+        bool hasPuzzlePiece = rnd < 5 ? true : false;
+        if (hasPuzzlePiece && type != BallSpriteDefine.BallSpriteType.b_0){
             puzzlePieceSpr.SetActive(true);
         }
-        puzzlePiece = isClear ? 6 : 0;
+        puzzlePiece = hasPuzzlePiece ? 6 : 0;
 
         // Seeds the undo snapshot with the starting type.
         undo.type = type;
@@ -889,7 +889,7 @@ public class Ball : MonoBehaviour
     public void GetSatelliteBalls()
     {
         satelliteBalls = new List<Ball>();
-        int count1 = 0;
+        int satelliteCount = 0;
         for (int i = 0; i < GameplayControl.instance.listAllBalls.Count; i++)
         {
 
@@ -905,10 +905,10 @@ public class Ball : MonoBehaviour
                         if (_distance < 0.6f && _distance > 0f)
                         {
                             satelliteBalls.Add(_ball);
-                            count1++;
+                            satelliteCount++;
                             // Reaching 6 ends only the column loop for the current row; later rows
                             // are still scanned.
-                            if (count1 == 6)
+                            if (satelliteCount == 6)
                             {
                                 break;
                             }
@@ -1121,10 +1121,10 @@ public class Ball : MonoBehaviour
             case BallSpriteDefine.BallSpriteType.b_e:
                 // Clears every ball of this type within the 8 rows ending at the board's maximum
                 // row.
-                int amount = GameplayControl.instance.GetMaxY();
+                int maxY = GameplayControl.instance.GetMaxY();
                 foreach (Ball _b in GameplayControl.instance.listEnabledBalls)
                 {
-                    if (_b.y <= amount && _b.y > amount - 8 && _b.type == type)
+                    if (_b.y <= maxY && _b.y > maxY - 8 && _b.type == type)
                     {
                         _b.Clear(0, true);
                     }
@@ -1263,18 +1263,18 @@ public class Ball : MonoBehaviour
         WaitForSeconds wfs = new WaitForSeconds(0.2f);
         // Starts at 12 and increments before use, so frames cycle 13, 14, 15, 16, 12 every 0.2
         // seconds.
-        int rnd = 12;
+        int frame = 12;
         while (type >= BallSpriteDefine.BallSpriteType.b_12 && type <= BallSpriteDefine.BallSpriteType.b_16)
         {
-            if (rnd < 16)
+            if (frame < 16)
             {
-                rnd++;
+                frame++;
             }
             else
             {
-                rnd = 12;
+                frame = 12;
             }
-            render.sprite = BallSpriteDefine.ballSpriteDic[(BallSpriteDefine.BallSpriteType)rnd];
+            render.sprite = BallSpriteDefine.ballSpriteDic[(BallSpriteDefine.BallSpriteType)frame];
             yield return wfs;
         }
         GetComponent<SpriteRenderer>().sprite = BallSpriteDefine.ballSpriteDic[BallSpriteDefine.BallSpriteType.b_0];

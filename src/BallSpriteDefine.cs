@@ -153,15 +153,15 @@ public class BallSpriteDefine : MonoBehaviour
         return BallSpriteType.b_0;
     }
 
-    public BallSpriteType ConvertDataCharToType(string _c)
+    public BallSpriteType ConvertDataCharToType(string dataChar)
     {
         int groupId;
         // Numeric codes of 100 or more name a group and resolve through its weights; a group entry
         // that is itself such a code recurses.
-        if (int.TryParse(_c, out groupId) && groupId >= 100)
-            return ConvertGroupDataToType(_c);
+        if (int.TryParse(dataChar, out groupId) && groupId >= 100)
+            return ConvertGroupDataToType(dataChar);
 
-        switch (_c)
+        switch (dataChar)
         {
             case "0":
                 return BallSpriteType.b_0;

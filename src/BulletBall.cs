@@ -367,9 +367,9 @@ public class BulletBall : MonoBehaviour {
     /// <summary>
     /// Applies the effects of the newly placed ball and of its neighbours. Returns false when the
     /// normal match check must be skipped. That happens after a colour-change ball (b_l) or a
-    /// lightning ball (b_p / b_14) fires. __ball is the ball that was hit and is not read here.
+    /// lightning ball (b_p / b_14) fires. hitBall is the ball that was hit and is not read here.
     /// </summary>
-    bool ActiveSpecialBall(Ball __ball, Ball _newBall) {//__ball: collisitonball(ball exited) : _newBall => enabled
+    bool ActiveSpecialBall(Ball hitBall, Ball _newBall) {//hitBall: collisitonball(ball exited) : _newBall => enabled
         bool value = true;
         GameObject bombEffect;
 
@@ -516,7 +516,7 @@ public class BulletBall : MonoBehaviour {
                     // Bomb blast radius is two rings around the bomb. A b_j neighbour shields the
                     // balls next to it that are not themselves next to the bomb.
                     List<Ball> ballNeedDestroy = new List<Ball>();
-                    List<Ball> numShieldBalls = new List<Ball>();
+                    List<Ball> shieldBalls = new List<Ball>();
                     foreach (Ball ball in satellite.satelliteBalls) {
                         foreach (Ball newBall in ball.satelliteBalls) {
                             if (!ballNeedDestroy.Contains(newBall)) {
@@ -527,12 +527,12 @@ public class BulletBall : MonoBehaviour {
                             ballNeedDestroy.Add(ball);
                         }
                         if (ball.type == BallSpriteDefine.BallSpriteType.b_j) {
-                            numShieldBalls.Add(ball);
+                            shieldBalls.Add(ball);
                         }
                     }
 
-                    Debug.Log("numShieldBalls : " + numShieldBalls.Count + "    numNeedDestroy : " + ballNeedDestroy.Count);
-                    foreach (Ball ball in numShieldBalls) {
+                    Debug.Log("numShieldBalls : " + shieldBalls.Count + "    numNeedDestroy : " + ballNeedDestroy.Count);
+                    foreach (Ball ball in shieldBalls) {
                         foreach (Ball newBall in ball.satelliteBalls) {
                             if (newBall.type != BallSpriteDefine.BallSpriteType.b_0 && !CheckIsSatelliteWithBall(newBall, satellite)) {
                                 ballNeedDestroy.Remove(newBall);

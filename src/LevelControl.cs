@@ -218,18 +218,18 @@ public class LevelControl : MonoBehaviour
         }
         
         List<int> listPowerUpShowOnStageScene = new List<int>();
-        List<ItemsDefine.ItemType> list2 = new List<ItemsDefine.ItemType>();
+        List<ItemsDefine.ItemType> listPowerUpTypeShowOnStageScene = new List<ItemsDefine.ItemType>();
         
         // set power up for stage scene
         for (int i = 0; i < GameManager.listPowerUpAddToGameplayScene.Count; i++) {
             listPowerUpShowOnStageScene.Add( GameManager.listPowerUpAddToGameplayScene[i] );
-            list2.Add( GameManager.itemsDic[GameManager.listPowerUpAddToGameplayScene[i]].type );
+            listPowerUpTypeShowOnStageScene.Add( GameManager.itemsDic[GameManager.listPowerUpAddToGameplayScene[i]].type );
         }
 
         if(GameManager.dataDic[GameManager.curretnLevel].inGamePowerUps != null) {
             for (int i = 0; i < GameManager.dataDic[GameManager.curretnLevel].inGamePowerUps.Length; i++) {
                 int itemInGamePowerUpId = GameManager.dataDic[GameManager.curretnLevel].inGamePowerUps[i];
-                if (!listPowerUpShowOnStageScene.Contains(itemInGamePowerUpId) && !list2.Contains(GameManager.itemsDic[itemInGamePowerUpId].type)) {
+                if (!listPowerUpShowOnStageScene.Contains(itemInGamePowerUpId) && !listPowerUpTypeShowOnStageScene.Contains(GameManager.itemsDic[itemInGamePowerUpId].type)) {
                     listPowerUpShowOnStageScene.Add(itemInGamePowerUpId);
                 }
             }
@@ -539,8 +539,8 @@ public class LevelControl : MonoBehaviour
 
         yield return null;
                 
-        foreach (Ball i in GameplayControl.instance.listEnabledBalls) {
-            i.Drop(0);
+        foreach (Ball ball in GameplayControl.instance.listEnabledBalls) {
+            ball.Drop(0);
         }
 
         // Time attack's 999 shots would make the bonus run far too long, so it is cut to 8.

@@ -79,9 +79,9 @@ public class NumberSprites : MonoBehaviour
 			for (int i = 0; i < numbers.Length; i++) {
 				// Alpha drops one unit per second from each digit's starting alpha, so a fully
 				// opaque digit reaches zero as the loop ends and the object is destroyed.
-				var aa = numberColors[i].a - t;
-				var c = new Color(numberColors[i].r, numberColors[i].g, numberColors[i].b, aa);
-				numberRender[i].color = c;
+				var alpha = numberColors[i].a - t;
+				var color = new Color(numberColors[i].r, numberColors[i].g, numberColors[i].b, alpha);
+				numberRender[i].color = color;
 			}
 			yield return null;
 		}

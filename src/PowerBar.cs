@@ -29,12 +29,12 @@ public class PowerBar : MonoBehaviour {
         rectTrans = GetComponent<RectTransform>();
         // Anchored position is turned into screen pixels by adding half the screen size, which
         // assumes a centred anchor.
-        float d = rectTrans.anchoredPosition.y + Camera.main.pixelHeight / 2;
-        float c = rectTrans.anchoredPosition.x + Camera.main.pixelWidth / 2;
-        position = Camera.main.ScreenToWorldPoint(new Vector2(c, d));
-        var wallBottom = Instantiate(ballPrefaps, position, Quaternion.Euler(0, 0, 0));
+        float screenY = rectTrans.anchoredPosition.y + Camera.main.pixelHeight / 2;
+        float screenX = rectTrans.anchoredPosition.x + Camera.main.pixelWidth / 2;
+        position = Camera.main.ScreenToWorldPoint(new Vector2(screenX, screenY));
+        var ball = Instantiate(ballPrefaps, position, Quaternion.Euler(0, 0, 0));
 
-        wallBottom.name = "aaaaaaaa";
+        ball.name = "aaaaaaaa";
         powerMax = 100f;
         power = 0f;
         powerBar.fillAmount = power / powerMax;
