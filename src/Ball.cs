@@ -552,7 +552,7 @@ public class Ball : MonoBehaviour
         // Random.Range with ints excludes the upper bound, so rnd is 1..99 and values 1..4 give a
         // puzzle piece: 4 in 99.
         int rnd = Random.Range(1, 100);
-        bool hasPuzzlePiece = rnd < 5 ? true : false;
+        bool hasPuzzlePiece = rnd < 5;
         if (hasPuzzlePiece && type != BallSpriteDefine.BallSpriteType.b_0){
             puzzlePieceSpr.SetActive(true);
         }
@@ -622,7 +622,7 @@ public class Ball : MonoBehaviour
                         SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_DRAGON_RESCURE);
 
                         Vector3 _pos = new Vector3(transform.position.x, transform.position.y + 0.225f, 0);
-                        GameObject _targetEffect = Instantiate(targetDragonPrefap, _pos, Quaternion.Euler(0, 0, 0));
+                        Instantiate(targetDragonPrefap, _pos, Quaternion.Euler(0, 0, 0));
                         Clear(0, false);
                         yield break;
                     }
@@ -631,7 +631,7 @@ public class Ball : MonoBehaviour
                 {
                     if (flag == "1")
                     {
-                        GameObject _targetEffect = Instantiate(targetFourStarPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                        Instantiate(targetFourStarPrefap, transform.position, Quaternion.Euler(0, 0, 0));
                         flag = string.Empty;
                         Clear(0, false);
                         yield break;
@@ -751,7 +751,7 @@ public class Ball : MonoBehaviour
         // Flag "1" sends a target effect and is removed before the type reset.
         if (flag == "1")
         {
-            GameObject _targetEffect = Instantiate(targetFourStarPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+            Instantiate(targetFourStarPrefap, transform.position, Quaternion.Euler(0, 0, 0));
             flag = string.Empty;
         }
         if (isLight) {
@@ -944,7 +944,6 @@ public class Ball : MonoBehaviour
         // The sprite moves a tenth of the way from the hitting ball's position, out and back, each
         // half lasting about 1/8 second.
         Vector3 direction = transform.position - _ball.transform.position;
-        float distance = Mathf.Abs(Vector3.Distance(transform.position, _ball.transform.position));
         direction /= 10;
         float t = 0;
         while (t < 1)
@@ -986,7 +985,7 @@ public class Ball : MonoBehaviour
         }
         render.transform.localPosition = new Vector3(0, 0, 0);
         int rnd = Random.Range(0, 100);
-        bool isDrop = rnd < 20 ? true : false;
+        bool isDrop = rnd < 20;
         if (isDrop)
         {
             Drop(0);
@@ -1212,7 +1211,7 @@ public class Ball : MonoBehaviour
         render.sortingOrder += 15;
         Debug.Log("Efffect");
         Vector3 startScale = new Vector3(1f, 1f, 1f);
-        Vector3 endScale = new Vector3(1.2f, 1.2f, 1f); ;
+        Vector3 endScale = new Vector3(1.2f, 1.2f, 1f);
         float t = 0;
         while (t < 1)
         {
@@ -1245,7 +1244,7 @@ public class Ball : MonoBehaviour
         startRotate = Quaternion.Euler(0, 0, -30);
         endRotate = Quaternion.Euler(0, 0, 0);
         startScale = new Vector3(1.2f, 1.2f, 1f);
-        endScale = new Vector3(1f, 1f, 1f); ;
+        endScale = new Vector3(1f, 1f, 1f);
         t = 0;
         while (t < 1)
         {
@@ -1563,8 +1562,6 @@ public class Ball : MonoBehaviour
     {
         nextSpdrBall.haveSpdr = true;
         haveSpdr = false;
-        Vector3 startPos = transform.position;
-        Vector3 endPos = nextSpdrBall.transform.position;
         spdr.transform.parent = nextSpdrBall.transform;
         float t = 0;
         while(t < 1) {

@@ -256,10 +256,10 @@ public class BallSpriteDefine : MonoBehaviour
                 return BallSpriteType.b_c;
 
             case "d":
-                return (BallSpriteType.b_d);
+                return BallSpriteType.b_d;
 
             case "e":
-                return (BallSpriteType.b_e);
+                return BallSpriteType.b_e;
 
             case "g":
                 return BallSpriteType.b_g;

@@ -601,7 +601,6 @@ public class BulletBall : MonoBehaviour {
                 case BallSpriteDefine.BallSpriteType.b_11:
                 case BallSpriteDefine.BallSpriteType.b_e: {
                     SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_SAME_SOUND);
-                    int maxY = GameplayControl.instance.GetMaxY();
                     foreach(Ball next in GameplayControl.instance.listEnabledBalls) {
                         // Same-colour clear: every enabled ball sharing the placed ball's type is
                         // cleared, or has its snow removed if it is snowed.

@@ -46,12 +46,10 @@ public class ClownNewBallEffect : MonoBehaviour {
 	IEnumerator MoveToTarget(){
 
 		Vector3 startPos = transform.position;
-		Vector3 endPos = targetBall.transform.position;
 
 		Vector3 startScale = new Vector3(0, 0, 0);
 		Vector3 endScale = targetBall.transform.localScale;
 
-		float tHeight = 3; // Height of the curve
 		float t = 0; // A counter from 0.0 to 1.0
 		while (t < 1) {
 			// About 0.3 seconds fast until t reaches 0.9, then slows ninefold for a settle at the

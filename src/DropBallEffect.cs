@@ -69,7 +69,7 @@ public class DropBallEffect : MonoBehaviour {
 		LevelControl.instance.score += number;
 		GameplayControl.instance.power += number;
 
-		GameObject clearEffect = (GameObject)Instantiate(Ball.instance.ballClearEffect, transform.position, Quaternion.Euler(0, 0, 0));
+		GameObject clearEffect = Instantiate(Ball.instance.ballClearEffect, transform.position, Quaternion.Euler(0, 0, 0));
 		Destroy(clearEffect, 1);
 		Destroy(gameObject);
 	}

@@ -28,7 +28,6 @@ public class FireworkMove : MonoBehaviour {
 		float t = 0;
 
 		Vector3 startPos = transform.position;
-		Vector3 endPos = target.transform.position;
 
 		float Height = Random.Range(-0.5f, 0.5f);
 		float Width = Random.Range(-0.5f, 0.5f);
@@ -37,8 +36,6 @@ public class FireworkMove : MonoBehaviour {
 		// frame time.
 		float tPlus = Random.Range(Time.fixedDeltaTime * 3, Time.fixedDeltaTime * 2);
 
-		Vector3 startScale = new Vector3(1, 1, 1);
-		Vector3 endScale = new Vector3(2, 2, 1);
 
 		while (t < 1) {
 

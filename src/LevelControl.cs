@@ -109,7 +109,7 @@ public class LevelControl : MonoBehaviour
             tScore.text = value.ToString();
             if (scoreMax > 0)
             {
-                scoreBar.fillAmount = (float)value / (float)scoreMax;
+                scoreBar.fillAmount = (float)value / scoreMax;
                 CalcStar();
             }
         }

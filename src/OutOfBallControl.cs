@@ -74,7 +74,6 @@ public class OutOfBallControl : MonoBehaviour {
 	}
 		
 	IEnumerator CountDown(int num){
-		WaitForSecondsRealtime wfs = new WaitForSecondsRealtime(1);
 		countDownValue = num;
 		while (countDownValue > 0){
 			countDownValue -= 1;

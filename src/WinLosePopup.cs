@@ -27,7 +27,7 @@ public class WinLosePopup : MonoBehaviour {
 			// Shows progress toward the next gift box, e.g. 7 of 20 pieces gives "7/20" and a bar
 			// 0.35 full.
 			tAllPuzzlePiece.text = value.ToString () + "/" + GameManager.puzzlePiecePrizeList [GameManager.dataSave.nextGiftBoxOpen].puzzlePieceNeed;
-			puzzlePieceBar.fillAmount = ((float)value) / ((float)GameManager.puzzlePiecePrizeList [GameManager.dataSave.nextGiftBoxOpen].puzzlePieceNeed);
+			puzzlePieceBar.fillAmount = (float)value / GameManager.puzzlePiecePrizeList [GameManager.dataSave.nextGiftBoxOpen].puzzlePieceNeed;
 		}
 	}
 	public GameObject GiftBox;
@@ -141,7 +141,7 @@ public class WinLosePopup : MonoBehaviour {
 			} else if (i == 2) {
 				SoundManager.instance.PlaySound (SoundManager.AudioClipType.AC_STAR_GIVE_3);
 			}
-			GameObject starInstanceEffect = Instantiate (starInstanceEffectPrefap, stars [i].transform.position, Quaternion.Euler (0, 0, 0));
+			Instantiate (starInstanceEffectPrefap, stars [i].transform.position, Quaternion.Euler (0, 0, 0));
 			yield return StartCoroutine(StarEffect(stars[i]));
 		}
 	}
