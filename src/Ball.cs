@@ -74,14 +74,14 @@ public class Ball : MonoBehaviour
                 if (snowObj == null) {
                     // Parented to the sprite child so it follows the vibrate, quake and rotate
                     // motions applied to the sprite.
-                    snowObj = Instantiate(snowPrefap, transform.position, Quaternion.Euler(0,0,0));
+                    snowObj = Instantiate(snowPrefap, transform.position, Quaternion.identity);
                     snowObj.transform.parent = sprite.transform;
                 }
             }
             else {
                 if (snowObj != null) {
                     // Removing snow plays a short burst that is destroyed after 1 second.
-                    GameObject _snowEmitEffect = Instantiate(snowEmitPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                    GameObject _snowEmitEffect = Instantiate(snowEmitPrefap, transform.position, Quaternion.identity);
                     _snowEmitEffect.transform.parent = transform;
                     Destroy(_snowEmitEffect, 1f);
 
@@ -105,7 +105,7 @@ public class Ball : MonoBehaviour
             _isSwitch = value;
             if (value) {
                 if (switchObj == null) {
-                    switchObj = Instantiate(switchLightPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                    switchObj = Instantiate(switchLightPrefap, transform.position, Quaternion.identity);
                     switchObj.transform.parent = sprite.transform;
                     switchObj.GetComponent<SpriteRenderer>().sprite = switchSpr;
                 }
@@ -139,7 +139,7 @@ public class Ball : MonoBehaviour
             if (value) {
                 if (lightObj == null) {
                     // Lights and switches share one prefab and differ only in the sprite assigned.
-                    lightObj = Instantiate(switchLightPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                    lightObj = Instantiate(switchLightPrefap, transform.position, Quaternion.identity);
                     lightObj.transform.parent = sprite.transform;
                     lightObj.GetComponent<SpriteRenderer>().sprite = lightSpr;
                 }
@@ -183,7 +183,7 @@ public class Ball : MonoBehaviour
                 flagSprite.SetActive(true);
                 // The counter indexes the number sprite array directly.
                 flagSprite.GetComponent<SpriteRenderer>().sprite = numberSprite[_mudValue];
-                flagSprite.GetComponent<SpriteRenderer>().color = new Color(1,1,1,1);
+                flagSprite.GetComponent<SpriteRenderer>().color = Color.white;
             } else {
                 // b_19 keeps its flag sprite visible because it shows the cannon marker there.
                 if(type != BallSpriteDefine.BallSpriteType.b_19) {
@@ -211,7 +211,7 @@ public class Ball : MonoBehaviour
                         // Setting the type to b_12 runs Init, which resets that ball's own counter
                         // to 6, so the mud keeps spreading.
                         _ball.type = BallSpriteDefine.BallSpriteType.b_12;
-                        GameObject _mudClearEffect = Instantiate(mudEffectPrefap, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                        GameObject _mudClearEffect = Instantiate(mudEffectPrefap, _ball.transform.position, Quaternion.identity);
                         _mudClearEffect.transform.parent = _ball.transform;
                         Destroy(_mudClearEffect, 5f);
                         
@@ -237,7 +237,7 @@ public class Ball : MonoBehaviour
                                     break;
                                 }
                                 _ball2.type = BallSpriteDefine.BallSpriteType.b_12;
-                                GameObject _mudClearEffect = Instantiate(mudEffectPrefap, _ball2.transform.position, Quaternion.Euler(0, 0, 0));
+                                GameObject _mudClearEffect = Instantiate(mudEffectPrefap, _ball2.transform.position, Quaternion.identity);
                                 _mudClearEffect.transform.parent = _ball2.transform;
                                 Destroy(_mudClearEffect, 5f);
                                 // Stop after the first conversion so the mud spreads to a single
@@ -410,7 +410,7 @@ public class Ball : MonoBehaviour
                 flagSprite.GetComponent<SpriteRenderer>().sprite = poisonSprite;
                 if (poisonAura == null)
                 {
-                    poisonAura = Instantiate(poisonAuraPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                    poisonAura = Instantiate(poisonAuraPrefap, transform.position, Quaternion.identity);
                     poisonAura.transform.parent = transform;
                 }
                 break;
@@ -472,7 +472,7 @@ public class Ball : MonoBehaviour
         }
         else
         {
-            transform.localRotation = Quaternion.Euler(0,0,0);
+            transform.localRotation = Quaternion.identity;
             render.enabled = true;
             c_collider.enabled = true;
             isEmpty = false;
@@ -480,7 +480,7 @@ public class Ball : MonoBehaviour
             {
                 // The dragon sits 0.225 units above the ball centre; a ball that has one keeps it.
                 Vector3 _pos = new Vector3(transform.position.x, transform.position.y + 0.225f, 0);
-                dragon = Instantiate(dragonPrefap, _pos, Quaternion.Euler(0, 0, 0));
+                dragon = Instantiate(dragonPrefap, _pos, Quaternion.identity);
                 dragon.transform.parent = transform;
             }
 
@@ -514,7 +514,7 @@ public class Ball : MonoBehaviour
            
             if (type == BallSpriteDefine.BallSpriteType.b_14 && electricAura == null)
             {
-                electricAura = Instantiate(electricAuraPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                electricAura = Instantiate(electricAuraPrefap, transform.position, Quaternion.identity);
                 // The aura is parented to the board, not to this ball, so it stays put when the
                 // ball's own transform moves.
                 electricAura.transform.parent = transform.parent;
@@ -609,7 +609,7 @@ public class Ball : MonoBehaviour
                 {
                     if (type >= BallSpriteDefine.BallSpriteType.b_12 && type <= BallSpriteDefine.BallSpriteType.b_16)
                     {
-                        GameObject _targetEffect = Instantiate(targetEggBallPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                        GameObject _targetEffect = Instantiate(targetEggBallPrefap, transform.position, Quaternion.identity);
                         _targetEffect.GetComponent<TargetEffect>().type = type;
                         Clear(0, false);
                         yield break;
@@ -622,7 +622,7 @@ public class Ball : MonoBehaviour
                         SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_DRAGON_RESCURE);
 
                         Vector3 _pos = new Vector3(transform.position.x, transform.position.y + 0.225f, 0);
-                        Instantiate(targetDragonPrefap, _pos, Quaternion.Euler(0, 0, 0));
+                        Instantiate(targetDragonPrefap, _pos, Quaternion.identity);
                         Clear(0, false);
                         yield break;
                     }
@@ -631,7 +631,7 @@ public class Ball : MonoBehaviour
                 {
                     if (flag == "1")
                     {
-                        Instantiate(targetFourStarPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                        Instantiate(targetFourStarPrefap, transform.position, Quaternion.identity);
                         flag = string.Empty;
                         Clear(0, false);
                         yield break;
@@ -643,7 +643,7 @@ public class Ball : MonoBehaviour
                 }
 
                 Vector3 pos = transform.position;
-                GameObject ballEffect = Instantiate(ballDropEffectPrefap, pos, Quaternion.Euler(0, 0, 0));
+                GameObject ballEffect = Instantiate(ballDropEffectPrefap, pos, Quaternion.identity);
                 ballEffect.GetComponent<DropBallEffect>().type = type;
                 // Copies of the lock, chains, light and switch move with the drop effect so the
                 // falling ball keeps its look.
@@ -651,7 +651,7 @@ public class Ball : MonoBehaviour
                     lockActiveObjs.SetActive(false);
                     GameObject lockObjs = Instantiate(lockActiveObjs);
                     lockObjs.transform.parent = ballEffect.transform;
-                    lockObjs.transform.localPosition = new Vector3(0, 0, 0);
+                    lockObjs.transform.localPosition = Vector3.zero;
                     lockObjs.GetComponent<SpriteRenderer>().sortingOrder = ballEffect.GetComponent<SpriteRenderer>().sortingOrder + 1;
                 }
                 if(chain21Sprite != null) {
@@ -666,7 +666,7 @@ public class Ball : MonoBehaviour
                 if (isLight) {
                     GameObject light = Instantiate(lightObj);
                     light.transform.parent = ballEffect.transform;
-                    light.transform.localPosition = new Vector3(0, 0, 0);
+                    light.transform.localPosition = Vector3.zero;
                     light.GetComponent<SpriteRenderer>().sortingOrder = ballEffect.GetComponent<SpriteRenderer>().sortingOrder + 1;
                     
                     // Turned off after copying, since the setter destroys the overlay object.
@@ -676,7 +676,7 @@ public class Ball : MonoBehaviour
                 if (isSwitch) {
                     GameObject _switch = Instantiate(switchObj);
                     _switch.transform.parent = ballEffect.transform;
-                    _switch.transform.localPosition = new Vector3(0, 0, 0);
+                    _switch.transform.localPosition = Vector3.zero;
                     _switch.GetComponent<SpriteRenderer>().sortingOrder = ballEffect.GetComponent<SpriteRenderer>().sortingOrder + 1;
                     
                     // Cleared here so the switch is not handled again by ClearCoroutine, which
@@ -743,7 +743,7 @@ public class Ball : MonoBehaviour
             if (_ball.type == BallSpriteDefine.BallSpriteType.b_15 && type >= BallSpriteDefine.BallSpriteType.b_1 && type <= BallSpriteDefine.BallSpriteType.b_8) {
                 _ball.type = type;
                 SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_ICE_BREAK);
-                GameObject iceClearEffect = Instantiate(iceClearEffectPrefap, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                GameObject iceClearEffect = Instantiate(iceClearEffectPrefap, _ball.transform.position, Quaternion.identity);
                 iceClearEffect.transform.parent = _ball.transform;
                 Destroy(iceClearEffect, 2f);
             }
@@ -751,7 +751,7 @@ public class Ball : MonoBehaviour
         // Flag "1" sends a target effect and is removed before the type reset.
         if (flag == "1")
         {
-            Instantiate(targetFourStarPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+            Instantiate(targetFourStarPrefap, transform.position, Quaternion.identity);
             flag = string.Empty;
         }
         if (isLight) {
@@ -770,7 +770,7 @@ public class Ball : MonoBehaviour
             if (puzzlePiece > 0)
             {
                 GameplayControl.instance.puzzlePieceQuantity += puzzlePiece;
-                Instantiate(puzzlePieceTargetEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                Instantiate(puzzlePieceTargetEffectPrefap, transform.position, Quaternion.identity);
             }
 
             if (flag == "2")
@@ -783,9 +783,9 @@ public class Ball : MonoBehaviour
                     // The counter effect lands at a random point up to 1 unit around the
                     // change-ball button.
                     _pos = new Vector3(Random.Range(_pos.x - 1f, _pos.x + 1f), Random.Range(_pos.y - 1f, _pos.y + 1f), _pos.z);
-                    GameObject _effect = Instantiate(plusPoisonEffectPrefap, _pos, Quaternion.Euler(0, 0, 0));
+                    GameObject _effect = Instantiate(plusPoisonEffectPrefap, _pos, Quaternion.identity);
                     _effect.GetComponent<PlusPoisonEffect>().text = "-3";
-                    _effect = Instantiate(plusPoisonEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                    _effect = Instantiate(plusPoisonEffectPrefap, transform.position, Quaternion.identity);
                     _effect.GetComponent<PlusPoisonEffect>().text = "-3";
                     LevelControl.instance.numBall -= 3;
                     undo.flagCounted = true;
@@ -797,14 +797,14 @@ public class Ball : MonoBehaviour
             {
                 LevelControl.instance.numBall += 3;
                 undo.flagCounted = true;
-                GameObject _effect = Instantiate(plusPoisonEffectPrefap, GameplayControl.instance.changeBallButton.transform.position, Quaternion.Euler(0, 0, 0));
+                GameObject _effect = Instantiate(plusPoisonEffectPrefap, GameplayControl.instance.changeBallButton.transform.position, Quaternion.identity);
                 _effect.GetComponent<PlusPoisonEffect>().text = "+3";
-                _effect = Instantiate(plusPoisonEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                _effect = Instantiate(plusPoisonEffectPrefap, transform.position, Quaternion.identity);
                 _effect.GetComponent<PlusPoisonEffect>().text = "+3";
                 flag = string.Empty;
             }
 
-            GameObject effect = Instantiate(scoreEffectNumberPrefap, transform.localPosition, Quaternion.Euler(0, 0, 0));
+            GameObject effect = Instantiate(scoreEffectNumberPrefap, transform.localPosition, Quaternion.identity);
             NumberSprites numberSprites = effect.GetComponent<NumberSprites>();
             numberSprites.startPosition = transform.position;
             // Score grows with the combo: combo 0 gives 5, combo 2 gives 15; the same amount feeds
@@ -814,7 +814,7 @@ public class Ball : MonoBehaviour
             LevelControl.instance.score += clearAmount;
             GameplayControl.instance.power += clearAmount;
 
-            GameObject clearEffect = Instantiate(ballClearEffect, transform.position, Quaternion.Euler(0, 0, 0));
+            GameObject clearEffect = Instantiate(ballClearEffect, transform.position, Quaternion.identity);
             Destroy(clearEffect, 1f);
             GameplayControl.instance.clearAllMatchedTimer = 0.1f;
         }
@@ -940,7 +940,7 @@ public class Ball : MonoBehaviour
             SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_SHOOT_DRAGON);
         }
 
-        Vector3 startPos = new Vector3(0, 0, 0);
+        Vector3 startPos = Vector3.zero;
         // The sprite moves a tenth of the way from the hitting ball's position, out and back, each
         // half lasting about 1/8 second.
         Vector3 direction = transform.position - _ball.transform.position;
@@ -960,7 +960,7 @@ public class Ball : MonoBehaviour
             yield return null;
         }
 
-        render.transform.localPosition = new Vector3(0,0,0);
+        render.transform.localPosition = Vector3.zero;
     }
 
     public void Quake()
@@ -983,7 +983,7 @@ public class Ball : MonoBehaviour
             render.transform.localPosition = new Vector3(startPos.x + _x, startPos.y + _y, 0);
             yield return null;
         }
-        render.transform.localPosition = new Vector3(0, 0, 0);
+        render.transform.localPosition = Vector3.zero;
         int rnd = Random.Range(0, 100);
         bool isDrop = rnd < 20;
         if (isDrop)
@@ -1004,7 +1004,7 @@ public class Ball : MonoBehaviour
             transform.localRotation = Quaternion.Euler(0, 0, t);
             yield return null;
         }
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
     }
 
     
@@ -1027,7 +1027,7 @@ public class Ball : MonoBehaviour
                 isActivatedSpecialEffect = true;
                 
                 SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_LIGHTING_1);
-                GameObject exposive = Instantiate(electricExposivePrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                GameObject exposive = Instantiate(electricExposivePrefap, transform.position, Quaternion.identity);
                 exposive.transform.parent = transform;
                 Clear(0, false);
 
@@ -1051,7 +1051,7 @@ public class Ball : MonoBehaviour
             case BallSpriteDefine.BallSpriteType.b_n:
                 isActivatedSpecialEffect = true;
                 SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_BOMB);
-                GameObject _bomb = Instantiate(bombPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                GameObject _bomb = Instantiate(bombPrefap, transform.position, Quaternion.identity);
                 Destroy(_bomb, 1f);
                 // The bomb clears neighbours and neighbours of neighbours, two rings.
                 List<Ball> clearList = new List<Ball>();
@@ -1142,7 +1142,7 @@ public class Ball : MonoBehaviour
                 }
                 else
                 {
-                    GameObject _giftBubble = Instantiate(giftEffectPrefap, transform.position, Quaternion.Euler(0,0,0));
+                    GameObject _giftBubble = Instantiate(giftEffectPrefap, transform.position, Quaternion.identity);
                     GiftBubbleEffect giftBubbleEffect = _giftBubble.GetComponent<GiftBubbleEffect>();
                     giftBubbleEffect.itemType = _item.type;
                     giftBubbleEffect.target = _ingamePowerUp.gameObject;
@@ -1175,7 +1175,7 @@ public class Ball : MonoBehaviour
                         }
                     }
                     if(target != null) {
-                        GameObject firework = Instantiate(fireworkEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                        GameObject firework = Instantiate(fireworkEffectPrefap, transform.position, Quaternion.identity);
                         firework.GetComponent<FireworkMove>().target = target;
                         _ballList.Add(target);
                     } else {
@@ -1210,7 +1210,7 @@ public class Ball : MonoBehaviour
     IEnumerator BirdEffectCoroutine() {
         render.sortingOrder += 15;
         Debug.Log("Efffect");
-        Vector3 startScale = new Vector3(1f, 1f, 1f);
+        Vector3 startScale = Vector3.one;
         Vector3 endScale = new Vector3(1.2f, 1.2f, 1f);
         float t = 0;
         while (t < 1)
@@ -1221,7 +1221,7 @@ public class Ball : MonoBehaviour
         }
 
 
-        Quaternion startRotate = Quaternion.Euler(0, 0, 0);
+        Quaternion startRotate = Quaternion.identity;
         Quaternion endRotate = Quaternion.Euler(0, 0, 30);
         t = 0;
         while (t < 1)
@@ -1242,9 +1242,9 @@ public class Ball : MonoBehaviour
         }
 
         startRotate = Quaternion.Euler(0, 0, -30);
-        endRotate = Quaternion.Euler(0, 0, 0);
+        endRotate = Quaternion.identity;
         startScale = new Vector3(1.2f, 1.2f, 1f);
-        endScale = new Vector3(1f, 1f, 1f);
+        endScale = Vector3.one;
         t = 0;
         while (t < 1)
         {
@@ -1306,9 +1306,9 @@ public class Ball : MonoBehaviour
 
                     if (_ball.type != BallSpriteDefine.BallSpriteType.b_21 && _ball.type != BallSpriteDefine.BallSpriteType.b_22 && _ball.type != BallSpriteDefine.BallSpriteType.b_23) {
                         if (_ball.chain21Sprite == null) {
-                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.identity);
                             _chain.transform.parent = _ball.transform;
-                            _chain.transform.localRotation = Quaternion.Euler(0, 0, 0);
+                            _chain.transform.localRotation = Quaternion.identity;
                             _ball.chain21Sprite = _chain;
                             _ball.c_collider.enabled = true;
                         }
@@ -1345,7 +1345,7 @@ public class Ball : MonoBehaviour
                     {
                         if (_ball.chain22Sprite == null)
                         {
-                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.identity);
                             _chain.transform.parent = _ball.transform;
                             _chain.transform.localRotation = Quaternion.Euler(0, 0, 120);
                             _ball.c_collider.enabled = true;
@@ -1378,7 +1378,7 @@ public class Ball : MonoBehaviour
                     {
                         if (_ball.chain22Sprite == null)
                         {
-                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.identity);
                             _chain.transform.parent = _ball.transform;
                             _chain.transform.localRotation = Quaternion.Euler(0, 0, 120);
                             _ball.c_collider.enabled = true;
@@ -1423,7 +1423,7 @@ public class Ball : MonoBehaviour
                     {
                         if (_ball.chain23Sprite == null)
                         {
-                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.identity);
                             _chain.transform.parent = _ball.transform;
                             _chain.transform.localRotation = Quaternion.Euler(0, 0, 60);
                             _ball.c_collider.enabled = true;
@@ -1450,7 +1450,7 @@ public class Ball : MonoBehaviour
                     {
                         if (_ball.chain23Sprite == null)
                         {
-                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.Euler(0, 0, 0));
+                            GameObject _chain = Instantiate(chainObj, _ball.transform.position, Quaternion.identity);
                             _chain.transform.parent = _ball.transform;
                             _ball.chain23Sprite = _chain;
                             _ball.c_collider.enabled = true;
@@ -1483,7 +1483,7 @@ public class Ball : MonoBehaviour
                 }
                 else
                 {
-                    GameObject _giftBubble = Instantiate(giftEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                    GameObject _giftBubble = Instantiate(giftEffectPrefap, transform.position, Quaternion.identity);
                     GiftBubbleEffect giftBubbleEffect = _giftBubble.GetComponent<GiftBubbleEffect>();
                     giftBubbleEffect.itemType = _item.type;
                     giftBubbleEffect.target = _ingamePowerUp.gameObject;
@@ -1509,13 +1509,13 @@ public class Ball : MonoBehaviour
 
     IEnumerator CreateChainCoroutine(Ball _keyBall)
     {
-        transform.rotation = Quaternion.Euler(0, 0, 0);
+        transform.rotation = Quaternion.identity;
         // The key type is read before the frame wait, in case the key ball changes meanwhile.
         BallSpriteDefine.BallSpriteType keyType = _keyBall.type;
         chainList.Clear();
         yield return null;
         
-        GameObject _chain = Instantiate(chainObj, transform.position, Quaternion.Euler(0, 0, 0));
+        GameObject _chain = Instantiate(chainObj, transform.position, Quaternion.identity);
         _chain.transform.parent = transform;
         c_collider.enabled = true;
         _keyBall.chainList.Add(this);
@@ -1526,7 +1526,7 @@ public class Ball : MonoBehaviour
         switch (keyType)
         {
             case BallSpriteDefine.BallSpriteType.b_21:
-                _chain.transform.localRotation = Quaternion.Euler(0, 0, 0);
+                _chain.transform.localRotation = Quaternion.identity;
                 chain21Sprite = _chain;
                 break;
             case BallSpriteDefine.BallSpriteType.b_22:
@@ -1543,7 +1543,7 @@ public class Ball : MonoBehaviour
     public void CreateSpdr()
     {
         Debug.Log(" Create Spdr ");
-        GameObject _spdr = Instantiate(spdrPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+        GameObject _spdr = Instantiate(spdrPrefap, transform.position, Quaternion.identity);
         _spdr.transform.parent = transform;
         spdr = _spdr;
     }

@@ -64,11 +64,11 @@ public class BulletBall : MonoBehaviour {
         }
         if (type == BallSpriteDefine.BallSpriteType.b_power) {
             power = 10;
-            typeEffect = Instantiate(powerBallEffect, transform.position, Quaternion.Euler(0, 0, 0));
+            typeEffect = Instantiate(powerBallEffect, transform.position, Quaternion.identity);
             typeEffect.transform.parent = transform;
         }
         if(type == BallSpriteDefine.BallSpriteType.b_i_firebomb) {
-            typeEffect = Instantiate(firebombEffectPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+            typeEffect = Instantiate(firebombEffectPrefap, transform.position, Quaternion.identity);
             typeEffect.transform.parent = transform;
         }
         render.sprite = BallSpriteDefine.ballSpriteDic[type];
@@ -87,9 +87,9 @@ public class BulletBall : MonoBehaviour {
             // was. Every wall hit flips the horizontal velocity.
             if (!isFirstCollisionWithWall) {
                 if (transform.position.x > 0) {
-                    transform.position = new Vector3(2.7852f, wallGoalY, 0);
+                    transform.position = new Vector3(GameplayControl.wallX, wallGoalY, 0);
                 } else {
-                    transform.position = new Vector3(-2.7852f, wallGoalY, 0);
+                    transform.position = new Vector3(-GameplayControl.wallX, wallGoalY, 0);
                 }
                 isFirstCollisionWithWall = true;
             }
@@ -107,7 +107,7 @@ public class BulletBall : MonoBehaviour {
             if (!isFirstCollisionWithBall){
                 if (power == 0) {
                     isFirstCollisionWithBall = true;
-                    rig2D.velocity = new Vector2(0, 0);
+                    rig2D.velocity = Vector2.zero;
                 }
                 StartCoroutine(CollisionBall(col));
             }
@@ -137,7 +137,7 @@ public class BulletBall : MonoBehaviour {
             if (type == BallSpriteDefine.BallSpriteType.b_power && nearlestEmptyBall != null) {
                 SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_POWER_SHOT);
                 GameplayControl.instance.clearAllMatchedTimer = 0.3f;
-                GameObject bombEffect = Instantiate(bombPrefap, transform.position, Quaternion.Euler(0, 0, 0));
+                GameObject bombEffect = Instantiate(bombPrefap, transform.position, Quaternion.identity);
                 Destroy(bombEffect, 1);
                 foreach (Ball satellite in nearlestEmptyBall.satelliteBalls) {
                     // Types b_i, b_g, b_h and the range b_13..b_16 are never cleared by power
@@ -201,7 +201,7 @@ public class BulletBall : MonoBehaviour {
                     float x = 0.5f * i - 2.5f;
                     // Each new row sits 0.45 below the current last row and takes lastBall.y + 1
                     // as its row index.
-                    GameObject newBall = Instantiate(ballPrefap, new Vector3(x, lastBall.transform.position.y - 0.45f, 0), Quaternion.Euler(0, 0, 0));
+                    GameObject newBall = Instantiate(ballPrefap, new Vector3(x, lastBall.transform.position.y - GameplayControl.rowHeight, 0), Quaternion.identity);
                     newBall.transform.parent = GameplayControl.instance.Board.transform;
                     Ball newBallScr = newBall.GetComponent<Ball>();
                     newRow.Add(newBallScr);
@@ -215,7 +215,7 @@ public class BulletBall : MonoBehaviour {
                     if (i < 10) {
                         GameObject ballPrefap = GameplayControl.instance.ballPrefap;
                         float x = 0.25f + 0.5f * i - 2.5f;
-                        GameObject newBall = Instantiate(ballPrefap, new Vector3(x, lastBall.transform.position.y - 0.45f, 0), Quaternion.Euler(0, 0, 0));
+                        GameObject newBall = Instantiate(ballPrefap, new Vector3(x, lastBall.transform.position.y - GameplayControl.rowHeight, 0), Quaternion.identity);
                         newBall.transform.parent = GameplayControl.instance.Board.transform;
                         Ball newBallScr = newBall.GetComponent<Ball>();
                         newRow.Add(newBallScr);
@@ -278,7 +278,7 @@ public class BulletBall : MonoBehaviour {
         // A fan ball hands the bullet's type to a FanBallEffect aimed at the fan and consumes the
         // bullet, so no slot is filled.
         if (collisionBallScr.type == BallSpriteDefine.BallSpriteType.b_k) { //fan Ball
-            GameObject fanBallEffectInstance = Instantiate(fanBallEffect, transform.position, Quaternion.Euler(0, 0, 0));
+            GameObject fanBallEffectInstance = Instantiate(fanBallEffect, transform.position, Quaternion.identity);
             FanBallEffect fanBallScr = fanBallEffectInstance.GetComponent<FanBallEffect>();
             fanBallScr.type = type;
             fanBallScr.targetPos = collisionBallScr.transform.position;
@@ -390,7 +390,7 @@ public class BulletBall : MonoBehaviour {
                     }
                 }
             }
-            bombEffect = Instantiate(bombPrefap, _newBall.transform.position, Quaternion.Euler(0, 0, 0));
+            bombEffect = Instantiate(bombPrefap, _newBall.transform.position, Quaternion.identity);
             Destroy(bombEffect, 1);
             GameplayControl.instance.clearAllMatchedTimer = 0.6f;
             SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_POWER_SHOT);
@@ -404,7 +404,7 @@ public class BulletBall : MonoBehaviour {
         }
         switch (_newBall.type) {
             case BallSpriteDefine.BallSpriteType.b_i_rainbow:
-                GameObject rainbowEffect = Instantiate(rainbowEffectPrefap, _newBall.transform.position, Quaternion.Euler(0, 0, 0));
+                GameObject rainbowEffect = Instantiate(rainbowEffectPrefap, _newBall.transform.position, Quaternion.identity);
                 Destroy(rainbowEffect, 1);
                 foreach (Ball next in _newBall.satelliteBalls) {
                     // Rainbow affects only the plain colours b_1..b_8. Snowed balls just lose
@@ -421,7 +421,7 @@ public class BulletBall : MonoBehaviour {
                 _newBall.Clear(0, true);
                 break;
             case BallSpriteDefine.BallSpriteType.b_i_bomb:
-                bombEffect = Instantiate(bombPrefap, _newBall.transform.position, Quaternion.Euler(0, 0, 0));
+                bombEffect = Instantiate(bombPrefap, _newBall.transform.position, Quaternion.identity);
                 Destroy(bombEffect, 1);
                 SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_BOMB);
                 foreach (Ball next in _newBall.satelliteBalls) {
@@ -441,7 +441,7 @@ public class BulletBall : MonoBehaviour {
             // types b_21..b_23 are skipped, and b_14 balls fire before clearing.
             case BallSpriteDefine.BallSpriteType.b_i_firebomb:
                 _newBall.Clear();
-                bombEffect = Instantiate(bombPrefap, _newBall.transform.position, Quaternion.Euler(0, 0, 0));
+                bombEffect = Instantiate(bombPrefap, _newBall.transform.position, Quaternion.identity);
                 Destroy(bombEffect, 1);
                 SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_BOMB);
                 foreach (Ball next in _newBall.satelliteBalls) {
@@ -511,7 +511,7 @@ public class BulletBall : MonoBehaviour {
                 case BallSpriteDefine.BallSpriteType.b_n: {//bomb
                     satellite.isActivatedSpecialEffect = true;
                     SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_BOMB);
-                    GameObject bombEffect2 = Instantiate(bombPrefap, satellite.transform.position, Quaternion.Euler(0, 0, 0));
+                    GameObject bombEffect2 = Instantiate(bombPrefap, satellite.transform.position, Quaternion.identity);
                     Destroy(bombEffect2, 1);
                     // Bomb blast radius is two rings around the bomb. A b_j neighbour shields the
                     // balls next to it that are not themselves next to the bomb.
@@ -570,7 +570,7 @@ public class BulletBall : MonoBehaviour {
                 case BallSpriteDefine.BallSpriteType.b_14: {
                     satellite.isActivatedSpecialEffect = true;
                     SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_LIGHTING_1);
-                    GameObject electricExposive = Instantiate(satellite.electricExposivePrefap, satellite.transform.position, Quaternion.Euler(0, 0, 0));
+                    GameObject electricExposive = Instantiate(satellite.electricExposivePrefap, satellite.transform.position, Quaternion.identity);
                     electricExposive.transform.parent = satellite.transform;
                     _newBall.Clear();
                     satellite.Clear();
@@ -624,7 +624,7 @@ public class BulletBall : MonoBehaviour {
                     // Doom causes a loss only when the ball is not chained, doom-proof is not
                     // active, and the shot type comes before b_power in the enum.
                     if (!satellite.isLockByChain && !GameplayControl.instance.isUsingDoomProof && type < BallSpriteDefine.BallSpriteType.b_power) {
-                        GameObject doomEffect = Instantiate(doomEffectPrefap, satellite.transform.position, Quaternion.Euler(0, 0, 0));
+                        GameObject doomEffect = Instantiate(doomEffectPrefap, satellite.transform.position, Quaternion.identity);
                         doomEffect.transform.parent = satellite.transform;
                         LevelControl.instance.lostType = LevelControl.LoseType.LT_DOOM;
                         LevelControl.instance.Lose();
@@ -663,7 +663,7 @@ public class BulletBall : MonoBehaviour {
                         satellite.Clear();
                         break;
                     }
-                    GameObject giftEffect = Instantiate(giftEffectPrefap, satellite.transform.position, Quaternion.Euler(0, 0, 0));
+                    GameObject giftEffect = Instantiate(giftEffectPrefap, satellite.transform.position, Quaternion.identity);
                     GiftBubbleEffect giftBubbleScr = giftEffect.GetComponent<GiftBubbleEffect>();
                     giftBubbleScr.itemType = _item.type;
                     giftBubbleScr.target = ipu.gameObject;
@@ -697,7 +697,7 @@ public class BulletBall : MonoBehaviour {
                         }
                         if (clearBall != null) {
                             Debug.Log("ClearBall : " + clearBall.x + ":" + clearBall.y);
-                            GameObject fw = Instantiate(fireworkPrefap, satellite.transform.position, Quaternion.Euler(0, 0, 0));
+                            GameObject fw = Instantiate(fireworkPrefap, satellite.transform.position, Quaternion.identity);
                             FireworkMove fwm = fw.GetComponent<FireworkMove>();
                             fwm.target = clearBall;
                             waitClearBalls.Add(clearBall);

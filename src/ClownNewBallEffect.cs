@@ -47,7 +47,7 @@ public class ClownNewBallEffect : MonoBehaviour {
 
 		Vector3 startPos = transform.position;
 
-		Vector3 startScale = new Vector3(0, 0, 0);
+		Vector3 startScale = Vector3.zero;
 		Vector3 endScale = targetBall.transform.localScale;
 
 		float t = 0; // A counter from 0.0 to 1.0

@@ -59,7 +59,7 @@ public class DropBallEffect : MonoBehaviour {
 		// A random delay spreads out the clears of balls landing together.
 		float time = Random.Range(0.01f, 0.6f);
 		yield return new WaitForSeconds(time);
-		GameObject scoreEffect = Instantiate(Ball.instance.scoreEffectNumberPrefap, transform.localPosition, Quaternion.Euler(0, 0, 0));
+		GameObject scoreEffect = Instantiate(Ball.instance.scoreEffectNumberPrefap, transform.localPosition, Quaternion.identity);
 		NumberSprites scoreEffectScr = scoreEffect.GetComponent<NumberSprites>();
 
 		scoreEffectScr.startPosition = transform.position;
@@ -69,7 +69,7 @@ public class DropBallEffect : MonoBehaviour {
 		LevelControl.instance.score += number;
 		GameplayControl.instance.power += number;
 
-		GameObject clearEffect = Instantiate(Ball.instance.ballClearEffect, transform.position, Quaternion.Euler(0, 0, 0));
+		GameObject clearEffect = Instantiate(Ball.instance.ballClearEffect, transform.position, Quaternion.identity);
 		Destroy(clearEffect, 1);
 		Destroy(gameObject);
 	}

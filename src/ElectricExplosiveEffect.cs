@@ -15,7 +15,7 @@ public class ElectricExplosiveEffect : MonoBehaviour {
 		// Centred at x = 0 so the effect covers the row's full width.
 		Vector3 pos = new Vector3(0, transform.position.y, 0);
 
-		GameObject effect = Instantiate(electricPrefap, pos, Quaternion.Euler(0, 0, 0));
+		GameObject effect = Instantiate(electricPrefap, pos, Quaternion.identity);
 		effect.transform.parent = GameplayControl.instance.Board.transform;
 		Destroy(effect, 0.4f);
 

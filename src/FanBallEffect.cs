@@ -36,7 +36,7 @@ public class FanBallEffect : MonoBehaviour {
 			t += Time.deltaTime;
 			// The spin step grows with t, so the rotation speeds up.
 			transform.RotateAround(targetPos, -Vector3.forward, 20 * t);
-			transform.localScale = Vector3.Lerp(new Vector3(1, 1, 0), new Vector3(0, 0, 0), t);
+			transform.localScale = Vector3.Lerp(new Vector3(1, 1, 0), Vector3.zero, t);
 			// Moves a twentieth of the remaining gap each frame, an ease-in that depends on frame
 			// rate.
 			transform.position += (targetPos - transform.position) / 20;

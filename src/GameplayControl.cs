@@ -62,8 +62,8 @@ public class GameplayControl : MonoBehaviour {
 	public float lowestRowY = -1.2f;
 
 	// A shot meets a wall where its centre reaches this x, as BulletBall places it.
-	const float wallX = 2.7852f;
-	const float rowHeight = 0.45f;
+	public const float wallX = 2.7852f;
+	public const float rowHeight = 0.45f;
 
 	List<DirectDot> directDots = new List<DirectDot>();
 	OtherUndo otherUndo = new OtherUndo();
@@ -93,7 +93,7 @@ public class GameplayControl : MonoBehaviour {
 					continue;
 				}
 				float x = i % 2 == 0 ? 0.5f * j - 2.5f : 0.25f + 0.5f * j - 2.5f;
-				GameObject newBall = Instantiate(ballPrefap, Board.transform.position + new Vector3(x, -rowHeight * i, 0), Quaternion.Euler(0, 0, 0));
+				GameObject newBall = Instantiate(ballPrefap, Board.transform.position + new Vector3(x, -rowHeight * i, 0), Quaternion.identity);
 				newBall.transform.parent = Board.transform;
 				Ball newBallScr = newBall.GetComponent<Ball>();
 				newBallScr.x = j;
@@ -132,7 +132,7 @@ public class GameplayControl : MonoBehaviour {
 			}
 		}
 		for (int i = 0; i < directDotCount; i++) {
-			GameObject dot = Instantiate(directDotPrefap, bulletBall.position, Quaternion.Euler(0, 0, 0));
+			GameObject dot = Instantiate(directDotPrefap, bulletBall.position, Quaternion.identity);
 			dot.SetActive(false);
 			directDots.Add(dot.GetComponent<DirectDot>());
 		}
@@ -248,7 +248,7 @@ public class GameplayControl : MonoBehaviour {
 	/// Loads a new current ball: the next ball flies into it and the next of next into the next.
 	/// </summary>
 	public void CreateNewBulletBall() {
-		currentBulletBall = Instantiate(bulletBallPrefap, bulletBall.position, Quaternion.Euler(0, 0, 0)).GetComponent<BulletBall>();
+		currentBulletBall = Instantiate(bulletBallPrefap, bulletBall.position, Quaternion.identity).GetComponent<BulletBall>();
 		MoveBall(nextBulletBall, currentBulletBall.gameObject);
 		MoveBall(nextOfNextBulletBallScr.gameObject, nextBulletBall);
 	}
@@ -266,7 +266,7 @@ public class GameplayControl : MonoBehaviour {
 	}
 
 	void MoveBall(GameObject from, GameObject to) {
-		BulletBallChangeEffect effect = Instantiate(bulletBallChangeEffectPrefap, from.transform.position, Quaternion.Euler(0, 0, 0)).GetComponent<BulletBallChangeEffect>();
+		BulletBallChangeEffect effect = Instantiate(bulletBallChangeEffectPrefap, from.transform.position, Quaternion.identity).GetComponent<BulletBallChangeEffect>();
 		effect.startObj = from;
 		effect.endObj = to;
 		effect.Move();
@@ -369,7 +369,7 @@ public class GameplayControl : MonoBehaviour {
 	public void MagnifyingGlassEffect() {
 		foreach (Ball ball in listEnabledBalls) {
 			if (currentBulletBall != null && ball.type == currentBulletBall.type) {
-				GameObject twinkling = Instantiate(ball.twinklingEffectPrefap, ball.transform.position, Quaternion.Euler(0, 0, 0));
+				GameObject twinkling = Instantiate(ball.twinklingEffectPrefap, ball.transform.position, Quaternion.identity);
 				twinkling.transform.parent = ball.transform;
 				Destroy(twinkling, 2f);
 			}
@@ -428,7 +428,7 @@ public class GameplayControl : MonoBehaviour {
 			if (ball.type == BallSpriteDefine.BallSpriteType.b_19) {
 				Ball empty = ball.satelliteBalls.Find(b => b.type == BallSpriteDefine.BallSpriteType.b_0 && !b.isLockByChain && !b.isCleaning);
 				if (empty != null) {
-					ClownNewBallEffect clown = Instantiate(ball.cannonEffectPrefap, ball.transform.position, Quaternion.Euler(0, 0, 0)).GetComponent<ClownNewBallEffect>();
+					ClownNewBallEffect clown = Instantiate(ball.cannonEffectPrefap, ball.transform.position, Quaternion.identity).GetComponent<ClownNewBallEffect>();
 					clown.targetBall = empty;
 				}
 			}

@@ -138,7 +138,7 @@ public class LevelControl : MonoBehaviour
                 if (_star > 0)
                 {
                     SoundManager.instance.PlaySound(SoundManager.AudioClipType.AC_GET_STAR);
-                    GameObject getStar = Instantiate(getStarEffectPrefap, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+                    GameObject getStar = Instantiate(getStarEffectPrefap, Vector3.zero, Quaternion.identity);
                     getStar.GetComponent<GetStarEffect>().MoveToTarget(value - 1);
                 }
             }
@@ -587,7 +587,7 @@ public class LevelControl : MonoBehaviour
 
                 Vector3 direction = new Vector3(Random.Range(-3,3), Random.Range(12,16),Random.Range(50,100));
 
-                GameObject dropBall = Instantiate(dropBallPrefap, GameplayControl.instance.bulletBall.position, Quaternion.Euler(0, 0, 0));
+                GameObject dropBall = Instantiate(dropBallPrefap, GameplayControl.instance.bulletBall.position, Quaternion.identity);
                 DropBallEffect dropBallScr = dropBall.GetComponent<DropBallEffect>();
                 dropBallScr.rig.velocity = direction;
                 dropBallScr.rig.angularVelocity = Random.Range(240f, 360f);
@@ -644,9 +644,9 @@ public class LevelControl : MonoBehaviour
     
     IEnumerator WarningEffect()
     {
-        Color col1 = new Color(1, 1, 1, 1);
-        Color col2 = new Color(1, 0, 0, 1);
-        Vector3 startScale = new Vector3(1, 1, 1);
+        Color col1 = Color.white;
+        Color col2 = Color.red;
+        Vector3 startScale = Vector3.one;
         Vector3 endScale = new Vector3(1.5f, 1.5f, 1.5f);
 
         // Pulses between white at scale 1 and red at 1.5, half a second each way, on the shot
@@ -691,7 +691,7 @@ public class LevelControl : MonoBehaviour
         }
 
         // Always the shot counter that is reset, even when the target image pulsed.
-        tNumBall.transform.localScale = new Vector3(1, 1, 1);
+        tNumBall.transform.localScale = Vector3.one;
         tNumBall.color = Color.white;
 
     }

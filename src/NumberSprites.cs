@@ -71,10 +71,10 @@ public class NumberSprites : MonoBehaviour
 		{
 			transform.position = Vector3.Lerp(startPos, endPos, t);
 			if (t < 0.1f) {
-				transform.localScale = Vector3.Lerp(new Vector3(0, 0, 0), new Vector3(1.4f, 1.4f, 1.4f), t * 10);
+				transform.localScale = Vector3.Lerp(Vector3.zero, new Vector3(1.4f, 1.4f, 1.4f), t * 10);
 			} else if (t >= 0.1f && t < 0.3f) {
 				// Shrinks from 1.4 at t = 0.1 to 1 at t = 0.3.
-				transform.localScale = Vector3.Lerp(new Vector3(1.4f, 1.4f, 1.4f), new Vector3(1, 1, 1), (t - 0.1f) * 5);
+				transform.localScale = Vector3.Lerp(new Vector3(1.4f, 1.4f, 1.4f), Vector3.one, (t - 0.1f) * 5);
 			}
 			for (int i = 0; i < numbers.Length; i++) {
 				// Alpha drops one unit per second from each digit's starting alpha, so a fully

@@ -32,7 +32,7 @@ public class PowerBar : MonoBehaviour {
         float screenY = rectTrans.anchoredPosition.y + Camera.main.pixelHeight / 2;
         float screenX = rectTrans.anchoredPosition.x + Camera.main.pixelWidth / 2;
         position = Camera.main.ScreenToWorldPoint(new Vector2(screenX, screenY));
-        var ball = Instantiate(ballPrefaps, position, Quaternion.Euler(0, 0, 0));
+        var ball = Instantiate(ballPrefaps, position, Quaternion.identity);
 
         ball.name = "aaaaaaaa";
         powerMax = 100f;

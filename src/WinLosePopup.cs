@@ -141,14 +141,14 @@ public class WinLosePopup : MonoBehaviour {
 			} else if (i == 2) {
 				SoundManager.instance.PlaySound (SoundManager.AudioClipType.AC_STAR_GIVE_3);
 			}
-			Instantiate (starInstanceEffectPrefap, stars [i].transform.position, Quaternion.Euler (0, 0, 0));
+			Instantiate (starInstanceEffectPrefap, stars [i].transform.position, Quaternion.identity);
 			yield return StartCoroutine(StarEffect(stars[i]));
 		}
 	}
 
 	private IEnumerator StarEffect (GameObject star) {
 		Vector3 startScale = new Vector3 (20f, 20f, 1f);
-		Vector3 endScale = new Vector3 (1f, 1f, 1f);
+		Vector3 endScale = Vector3.one;
 		Color startCol = new Color (1f, 1f, 1f, 0f);
 		Color endCol = new Color (1f, 1f, 1f, 0.5f);
 		float t = 0;
@@ -163,9 +163,9 @@ public class WinLosePopup : MonoBehaviour {
 		}
 		t = 0f;
 		startScale = new Vector3 (0.3f, 0.3f, 1f);
-		endScale = new Vector3 (1f, 1f, 1f);
+		endScale = Vector3.one;
 		startCol = new Color (1f, 1f, 1f, 0.5f);
-		endCol = new Color (1f, 1f, 1f, 1f);
+		endCol = Color.white;
 		while (t < 1f) {
 			t += Time.fixedDeltaTime * 3f;
 			star.transform.localScale = Vector3.Lerp (startScale, endScale, t);
@@ -197,7 +197,7 @@ public class WinLosePopup : MonoBehaviour {
 		// Spawns one flying piece per piece won, 0.05 s apart.
 		while (_puzzlePieceQuantity > 0) {
 			_puzzlePieceQuantity--;
-			GameObject puzzlePieceEffect = Instantiate (Ball.instance.puzzlePieceTargetEffectPrefap, puzzlePieceRewardIcon.transform.position, Quaternion.Euler (0, 0, 0));
+			GameObject puzzlePieceEffect = Instantiate (Ball.instance.puzzlePieceTargetEffectPrefap, puzzlePieceRewardIcon.transform.position, Quaternion.identity);
 			puzzlePieceEffect.transform.localScale = new Vector3 (0.16f, 0.16f, 1f);
 			yield return new WaitForSecondsRealtime (0.05f);
 		}

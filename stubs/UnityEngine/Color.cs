@@ -17,6 +17,7 @@ namespace UnityEngine
 		}
 
 		public static Color white { get { return new Color(1, 1, 1, 1); } }
+		public static Color red { get { return new Color(1, 0, 0, 1); } }
 
 		public static Color Lerp(Color a, Color b, float t)
 		{

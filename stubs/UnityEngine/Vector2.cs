@@ -14,6 +14,8 @@ namespace UnityEngine
 			this.y = y;
 		}
 
+		public static Vector2 zero { get { return new Vector2(0, 0); } }
+
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
