@@ -239,7 +239,7 @@ public static class SceneBuilder
 
 		PowerBar powerBar = Obj("PowerBar", canvas, -2.6f, 0, typeof(RectTransform), typeof(PowerBar)).GetComponent<PowerBar>();
 		powerBar.powerBar = Picture("powerBarFill", powerBar.transform);
-		powerBar.ballPrefaps = prefabs["wallBottom"];
+		powerBar.ballPrefaps = prefabs["powerBarBall"];
 	}
 
 	static void BuildPopups(Transform canvas, LevelControl level, GameplayControl gameplay)
@@ -423,7 +423,7 @@ public static class SceneBuilder
 		GameObject starEffect = Obj("starInstanceEffect", null, 0, 0, typeof(SimulateParticle));
 		Obj("particles", starEffect.transform, 0, 0, typeof(ParticleSystem));
 		prefabs["starInstanceEffect"] = starEffect;
-		Effect("wallBottom");
+		Effect("powerBarBall");
 
 		GameObject ball = Obj("ball", null, 0, 0, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(Ball));
 		ball.tag = "Ball";
